@@ -1,0 +1,25 @@
+using DorreMex.Framework.PatternsAndStructures;
+using UnityEngine;
+using UnityEngine.Playables;
+using UnityEngine.Timeline;
+using UnityEngine.UI;
+
+namespace DorreMex.Framework.UITimelineAnimation
+{
+    public class Fill : UTACurveClip<FillBehaviour>
+    {
+        public Image.FillMethod m_FillMethod;
+        /// <summary>
+        /// Hidden in the default inspector; it is copied as a raw int along with the fill method.
+        /// </summary>
+        [HideInInspector]
+        public int m_FillOrigin;
+
+        protected override void PrepareReferences(FillBehaviour clone, IExposedPropertyTable resolver)
+        {
+            base.PrepareReferences(clone, resolver);
+            clone.m_FillMethod = m_FillMethod;
+            clone.m_FillOrigin = m_FillOrigin;
+        }
+    }
+}

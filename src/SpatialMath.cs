@@ -1,0 +1,20 @@
+using UnityEngine;
+
+
+public static class SpatialMath
+{
+    /// <summary>
+    /// Rotates counter-clockwise by degrees; (1,0) turned 90 gives (0,1).
+    /// </summary>
+    public static Vector2 Rotate(this Vector2 v, float degrees)
+    {
+        float sin = Mathf.Sin(degrees * Mathf.Deg2Rad);
+        float cos = Mathf.Cos(degrees * Mathf.Deg2Rad);
+
+        float tx = v.x;
+        float ty = v.y;
+        v.x = (cos * tx) - (sin * ty);
+        v.y = (sin * tx) + (cos * ty);
+        return v;
+    }
+}
