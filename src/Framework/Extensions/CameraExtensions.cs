@@ -8,11 +8,11 @@ namespace DorreMex.Framework.Extensions
         public static void AddCulling(this Camera c, string maskName)
         {
             // Layer index 8 gives bit 1 << 8 = 256. maskName must name a defined layer.
-            c.cullingMask += 1 << LayerMask.NameToLayer(maskName);
+            c.cullingMask |= 1 << LayerMask.NameToLayer(maskName);
         }
         public static void RemoveCulling(this Camera c, string maskName)
         {
-            c.cullingMask -= 1 << LayerMask.NameToLayer(maskName);
+            c.cullingMask &= ~(1 << LayerMask.NameToLayer(maskName));
         }
 
         public static Vector2 GetNormalizedScreenPosition(this Camera c, Vector3 position)

@@ -240,7 +240,7 @@ namespace DorreMex.Framework.Math
 			phi *= Mathf.Deg2Rad;
 			psi *= Mathf.Deg2Rad;
 
-			return CreateFromEulerAnglesRad(theta, phi, psi);
+			return CreateFromEulerAnglesRad(theta, psi, phi);
 		}
 
 		public static Matrix3 CreateFromEulerAnglesRad(float theta, float psi, float phi) {

@@ -1,0 +1,143 @@
+// Stand-in for the Unity engine (not Unity's code): the event system. No graphics are drawn, so a
+// raycast finds the raycast-target graphics whose rect holds the point, topmost first; the host
+// example delivers taps to objects by name through ExecuteEvents.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+    public abstract partial class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake() { }
+        protected virtual void OnEnable() { }
+        protected virtual void Start() { }
+        protected virtual void OnDisable() { }
+        protected virtual void OnDestroy() { }
+        public virtual bool IsActive() { return isActiveAndEnabled; }
+    }
+
+    public abstract partial class AbstractEventData
+    {
+        protected bool m_Used;
+        public virtual void Use() { m_Used = true; }
+        public virtual bool used { get { return m_Used; } }
+    }
+
+    public partial class BaseEventData : AbstractEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { currentInputModule = eventSystem; }
+        internal EventSystem currentInputModule;
+        public GameObject selectedObject { get; set; }
+    }
+
+    public enum PointerInputButton { Left, Right, Middle }
+
+    public partial class PointerEventData : BaseEventData
+    {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public Vector2 position { get; set; }
+        public Vector2 delta { get; set; }
+        public Vector2 pressPosition { get; set; }
+        public int pointerId { get; set; }
+        public int clickCount { get; set; }
+        public float clickTime { get; set; }
+        public bool dragging { get; set; }
+        public GameObject pointerPress { get; set; }
+        public GameObject pointerEnter { get; set; }
+        public PointerInputButton button { get; set; }
+    }
+
+    public partial struct RaycastResult
+    {
+        public GameObject gameObject { get; set; }
+        public float distance;
+        public int depth;
+    }
+
+    public abstract partial class BaseRaycaster : UIBehaviour { }
+
+    public interface IEventSystemHandler { }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IInitializePotentialDragHandler : IEventSystemHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
+    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
+
+    public partial class EventSystem : UIBehaviour
+    {
+        private static EventSystem s_Current;
+        public static EventSystem current
+        {
+            get
+            {
+                if (s_Current == null) s_Current = (EventSystem)Object.FindObjectOfType(typeof(EventSystem));
+                return s_Current;
+            }
+            set { s_Current = value; }
+        }
+
+        public GameObject currentSelectedGameObject { get; private set; }
+        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
+
+        /// <summary>Every active raycast-target graphic whose screen rect holds the position, the
+        /// last drawn (deepest, latest sibling) first.</summary>
+        public void RaycastAll(PointerEventData eventDataPointer, List<RaycastResult> raycastResults)
+        {
+            raycastResults.Clear();
+            var hits = new List<RaycastResult>();
+            int order = 0;
+            foreach (Object o in EngineLoop.FindAll(typeof(UI.Graphic), false))
+            {
+                var g = (UI.Graphic)o;
+                order++;
+                if (!g.enabled || !g.raycastTarget || !(g.transform is RectTransform rt)) continue;
+                var corners = new Vector3[4];
+                rt.GetWorldCorners(corners);
+                Vector2 p = eventDataPointer.position;
+                if (p.x >= corners[0].x && p.x <= corners[2].x && p.y >= corners[0].y && p.y <= corners[2].y)
+                    hits.Add(new RaycastResult { gameObject = g.gameObject, depth = Depth(g.transform), distance = order });
+            }
+            hits.Sort((a, b) => a.depth != b.depth ? b.depth.CompareTo(a.depth) : b.distance.CompareTo(a.distance));
+            raycastResults.AddRange(hits);
+        }
+
+        private static int Depth(Transform t) { int d = 0; for (; t != null; t = t.parent) d++; return d; }
+    }
+
+    public static partial class ExecuteEvents
+    {
+        /// <summary>Calls the handler on each component of the object that implements it; returns
+        /// whether any did.</summary>
+        public static bool Execute<T>(GameObject target, BaseEventData eventData, Action<T, BaseEventData> functor) where T : IEventSystemHandler
+        {
+            bool any = false;
+            foreach (Component c in target.GetComponents<Component>())
+                if (c is T handler && (!(c is Behaviour b) || b.isActiveAndEnabled)) { functor(handler, eventData); any = true; }
+            return any;
+        }
+
+        /// <summary>The first object from target up its parents that handles T.</summary>
+        public static GameObject GetEventHandler<T>(GameObject target) where T : IEventSystemHandler
+        {
+            for (Transform t = target == null ? null : target.transform; t != null; t = t.parent)
+                foreach (Component c in t.gameObject.GetComponents<Component>())
+                    if (c is T && (!(c is Behaviour b) || b.isActiveAndEnabled)) return t.gameObject;
+            return null;
+        }
+
+        public static readonly Action<IPointerClickHandler, BaseEventData> pointerClickHandler = (h, e) => h.OnPointerClick((PointerEventData)e);
+        public static readonly Action<IPointerDownHandler, BaseEventData> pointerDownHandler = (h, e) => h.OnPointerDown((PointerEventData)e);
+        public static readonly Action<IPointerUpHandler, BaseEventData> pointerUpHandler = (h, e) => h.OnPointerUp((PointerEventData)e);
+        public static readonly Action<IInitializePotentialDragHandler, BaseEventData> initializePotentialDrag = (h, e) => h.OnInitializePotentialDrag((PointerEventData)e);
+        public static readonly Action<IBeginDragHandler, BaseEventData> beginDragHandler = (h, e) => h.OnBeginDrag((PointerEventData)e);
+        public static readonly Action<IDragHandler, BaseEventData> dragHandler = (h, e) => h.OnDrag((PointerEventData)e);
+        public static readonly Action<IEndDragHandler, BaseEventData> endDragHandler = (h, e) => h.OnEndDrag((PointerEventData)e);
+        public static readonly Action<ISelectHandler, BaseEventData> selectHandler = (h, e) => h.OnSelect(e);
+        public static readonly Action<ISubmitHandler, BaseEventData> submitHandler = (h, e) => h.OnSubmit(e);
+    }
+}
