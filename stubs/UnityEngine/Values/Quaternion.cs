@@ -145,7 +145,7 @@ namespace UnityEngine
         {
             angle %= 360f;
             if (angle < 0f) angle += 360f;
-            if (angle >= 360f) angle -= 360f;
+            if (angle >= 360f || angle == 0f) return 0f;
             return angle;
         }
 
