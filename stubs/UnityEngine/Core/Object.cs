@@ -128,6 +128,25 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>As the engine's deserialization does: serialized lists, arrays, strings and
+        /// serializable classes left null get an empty value.</summary>
+        internal static void InitializeSerializedFields(object target)
+        {
+            for (Type t = target.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+            {
+                if (t.Assembly == s_EngineAssembly) continue;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsNotSerialized || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+                    Type ft = f.FieldType;
+                    if (f.GetValue(target) != null || !IsSerializable(ft) || typeof(Object).IsAssignableFrom(ft)) continue;
+                    if (ft == typeof(string)) f.SetValue(target, "");
+                    else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (!ft.IsValueType && !ft.IsAbstract) f.SetValue(target, Activator.CreateInstance(ft, true));
+                }
+            }
+        }
+
         private static bool IsSerializable(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
