@@ -1,5 +1,4 @@
 using DorreMex.Framework.PatternsAndStructures;
-using DorreMex.Gshine2048.Audio;
 using UnityEngine;
 
 namespace DorreMex.Framework.Audio
