@@ -136,7 +136,7 @@ namespace DorreMex.Framework.Ads
             // Failed show is a tricky one - show might fail in UI if there is badly timed code for it, so no need to assert here
             // If show cannot be done, a fail might occur - however, this should always mean that we need an ad
             SendAdStatusNotification(AdManager.AdStatus.ShowError);
-            Debug.LogErrorCat("[BaseAd] Ad ", m_AdType, " show error: ", error);
+            Debug.LogError("[BaseAd] Ad " + m_AdType + " show error: " + error);
         }
 
         protected virtual void OnHide()
@@ -173,7 +173,7 @@ namespace DorreMex.Framework.Ads
             m_LoadInProgress = false;
 
             SendAdStatusNotification(AdManager.AdStatus.LoadError);
-            Debug.LogErrorCat("[BaseAd] Ad ", m_AdType, " load error: ", error);
+            Debug.LogError("[BaseAd] Ad " + m_AdType + " load error: " + error);
             //NOTE: Handle wait for request here
             WaitForNextRequest();
         }

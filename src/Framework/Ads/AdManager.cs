@@ -10,7 +10,6 @@ using DorreMex.Framework.PatternsAndStructures;
 using DorreMex.Framework.NativeTools;
 using DorreMex.Framework.Save;
 using DorreMex.Framework.Localization;
-using System.Runtime.Remoting.Messaging;
 
 namespace DorreMex.Framework.Ads
 {

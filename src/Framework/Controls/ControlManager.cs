@@ -73,7 +73,7 @@ namespace DorreMex.Framework.Controls
             m_Lock = false;
 
             // Add required controls
-            m_EnabledControls.Add(new MobileGameController());
+            m_EnabledControls.Add(Application.isMobilePlatform ? (BaseGameController)new MobileGameController() : new PCGameController());
         }
 
         public void ManualUpdate()
