@@ -6,7 +6,7 @@ namespace DorreMex.Framework.Save
     /// <summary>
     /// The player's profile, kept in PlayerPrefs across runs: the session count, whether ads were
     /// removed, and how many ads of each kind were seen and clicked over the player's lifetime.
-    /// Initialize counts a new session; AdManager expects it to have run before its Awake.
+    /// Initialize counts this run's session once; AdManager expects it to have run before its Awake.
     /// </summary>
     public class BasePlayerProfile : Singleton<BasePlayerProfile>
     {
@@ -25,6 +25,10 @@ namespace DorreMex.Framework.Save
 
         public void Initialize()
         {
+            if (m_IsInitialized)
+            {
+                return;
+            }
             Increment(c_SessionsKey);
             m_IsInitialized = true;
         }
