@@ -22,4 +22,28 @@ namespace DorreMex.Framework.UITimelineAnimation
             clone.m_FillOrigin = m_FillOrigin;
         }
     }
+
+    public class FillBehaviour : UTACurvePlayableBehaviour
+    {
+        internal Image.FillMethod m_FillMethod;
+        internal int m_FillOrigin;
+
+        private Image m_TargetImage;
+
+        internal override void PrepareAnimation()
+        {
+            m_TargetImage = m_AffectedTransform.GetComponent<Image>();
+        }
+
+        protected override void Start()
+        {
+            m_TargetImage.fillMethod = m_FillMethod;
+            m_TargetImage.fillOrigin = m_FillOrigin;
+        }
+
+        internal override void Progress(float progress)
+        {
+            m_TargetImage.fillAmount = progress;
+        }
+    }
 }

@@ -20,4 +20,29 @@ namespace DorreMex.Framework.UITimelineAnimation
             clone.m_DisableYScale = m_DisableYScale;
         }
     }
+
+    public class ScaleBehaviour : UTACurvePlayableBehaviour
+    {
+        internal bool m_DisableXScale;
+        internal bool m_DisableYScale;
+
+        internal override void PrepareAnimation()
+        {
+        }
+
+        internal override void Progress(float progress)
+        {
+            // A disabled axis keeps its scale.
+            Vector3 scale = m_AffectedTransform.localScale;
+            if (!m_DisableXScale)
+            {
+                scale.x = progress;
+            }
+            if (!m_DisableYScale)
+            {
+                scale.y = progress;
+            }
+            m_AffectedTransform.localScale = scale;
+        }
+    }
 }
