@@ -1,0 +1,133 @@
+using System;
+using DorreMex.Framework.Math;
+using DorreMex.Framework.Physics;
+using DorreMex.Framework.PatternsAndStructures;
+using DorreMex.Framework.Rendering;
+using UnityEngine;
+using Xunit;
+
+namespace Photosphere.Tests.Base;
+
+public class ScreenshotTests
+{
+    public ScreenshotTests() { EngineLoop.Reset(); }
+
+    [Fact]
+    public void TakeScreenshot_GivesTheAskedResolutionAtTheEndOfTheFrame()
+    {
+        Camera free = new GameObject("Main").AddComponent<Camera>();
+        Camera owned = new GameObject("Minimap").AddComponent<Camera>();
+        var minimap = new RenderTexture(8, 8, 0);
+        owned.targetTexture = minimap;
+        MonoBehaviour runner = Scene.Place<ScreenshotPublisherBehaviour>("Publisher");
+
+        Texture2D byCameras = null, byScreen = null;
+        runner.StartCoroutine(ScreenshotHelper.TakeScreenshot(new IntVector2(64, 32), ScreenshotHelper.ScreenshotMethod.CamerasToRenderTexture, t => byCameras = t));
+        runner.StartCoroutine(ScreenshotHelper.TakeScreenshot(new IntVector2(16, 8), ScreenshotHelper.ScreenshotMethod.ReadScreenToTexture, t => byScreen = t));
+        Assert.Null(byCameras);
+        EngineLoop.RunFrame();
+
+        Assert.Equal(new[] { 64, 32, 16, 8 }, new[] { byCameras.width, byCameras.height, byScreen.width, byScreen.height });
+        Assert.Equal(1, free.renderCount);
+        Assert.Equal(1, owned.renderCount);
+        Assert.Null(free.targetTexture);
+        Assert.Same(minimap, owned.targetTexture);
+        Assert.Null(RenderTexture.active);
+    }
+
+    [Fact]
+    public void ScreenshotRegion_CoversItsRectOnScreenAndKeepsItsTexture()
+    {
+        var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
+        var area = new GameObject("Region", typeof(RectTransform));
+        area.transform.SetParent(canvas.transform, false);
+        ((RectTransform)area.transform).sizeDelta = new Vector2(200f, 100f);
+        ScreenshotRegion region = area.AddComponent<ScreenshotRegion>();
+
+        Texture2D shot = region.TakeScreenshot();
+        Assert.Equal(new[] { 200, 100 }, new[] { shot.width, shot.height });
+        Assert.Same(shot, region.TakeScreenshot());
+
+        Texture2D later = null;
+        region.StartCoroutine(region.TakeScreenshotWithCallback(t => later = t));
+        Assert.Null(later);
+        EngineLoop.RunFrame();
+        Assert.Same(shot, later);
+    }
+}
+
+public class SpriteAndPhysicsTests
+{
+    public SpriteAndPhysicsTests() { EngineLoop.Reset(); }
+
+    private static Sprite NamedSprite(string name)
+    {
+        Sprite s = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+        s.name = name;
+        return s;
+    }
+
+    private static SpriteRenderer Child(Component parent, Sprite sprite)
+    {
+        var go = new GameObject("Part");
+        go.transform.SetParent(parent.transform);
+        SpriteRenderer r = go.AddComponent<SpriteRenderer>();
+        r.sprite = sprite;
+        return r;
+    }
+
+    [Fact]
+    public void RenderingHelpers_SwapSpritesByNameAndSetTheTrailSorting()
+    {
+        Sprite red = NamedSprite("walk_0_red");
+        var sprites = SerializableDictionary<string, Sprite>.New<DorreMex.Framework.Rendering.StringSpriteDictionary>();
+        sprites.Add("walk_0", red);
+        AnimationSpriteSheetOverride hero = Scene.Place<AnimationSpriteSheetOverride>("Hero", o => o.m_SpriteDictionary = sprites);
+        SpriteRenderer body = Child(hero, NamedSprite("walk_0"));
+        Sprite idle = NamedSprite("idle");
+        SpriteRenderer hat = Child(hero, idle);
+        EngineLoop.RunFrame();
+        Assert.Same(red, body.sprite);
+        Assert.Same(idle, hat.sprite);
+
+        TrailRendererSortingLayer trail = Scene.Place<TrailRendererSortingLayer>("Trail", t => { t.m_SortingLayer = "FX"; t.m_SortingOrder = 3; });
+        TrailRenderer renderer = trail.GetComponent<TrailRenderer>();
+        Assert.Equal("FX", renderer.sortingLayerName);
+        Assert.Equal(3, renderer.sortingOrder);
+    }
+
+    [Fact]
+    public void SpriteOverride_LogsAMissingDictionaryAndFailsOnAnEmptyRenderer()
+    {
+        AnimationSpriteSheetOverride bare = Scene.Place<AnimationSpriteSheetOverride>("Bare");
+        EngineLoop.RunFrame();
+        Assert.Equal("Object Bare has no sprite dictionary attached. Please build it in the editor", Debug.messages[Debug.messages.Count - 1].Value);
+
+        var sprites = SerializableDictionary<string, Sprite>.New<DorreMex.Framework.Rendering.StringSpriteDictionary>();
+        Child(Scene.Place<AnimationSpriteSheetOverride>("Hero", o => o.m_SpriteDictionary = sprites), null);
+        EngineLoop.RunFrame();
+        Assert.IsType<NullReferenceException>(Assert.Single(EngineLoop.Exceptions));
+    }
+
+    [Fact]
+    public void WindZone_PushesABodyInItsTriggerAlongItsAngle()
+    {
+        WindZone2D wind = Scene.Place<WindZone2D>("Wind", w => { Scene.SetField(w, "m_Angle", 90f); Scene.SetField(w, "m_Strength", 2f); });
+        var body = new GameObject("Leaf");
+        Collider2D collider = body.AddComponent<BoxCollider2D>();
+        Rigidbody2D rb = body.AddComponent<Rigidbody2D>();
+
+        wind.SendMessage("OnTriggerStay2D", collider);
+        wind.SendMessage("OnTriggerStay2D", collider);
+        Assert.True((rb.totalForce - new Vector2(0f, 4f)).magnitude < 1e-5f, rb.totalForce.ToString());
+    }
+
+    [Fact]
+    public void WindZone_FailsOnAColliderWithoutABody()
+    {
+        WindZone2D wind = Scene.Place<WindZone2D>("Wind", w => Scene.SetField(w, "m_Strength", 1f));
+        Collider2D wall = new GameObject("Wall").AddComponent<BoxCollider2D>();
+        wind.SendMessage("OnTriggerStay2D", wall);
+        Assert.IsType<NullReferenceException>(Assert.Single(EngineLoop.Exceptions));
+    }
+}
