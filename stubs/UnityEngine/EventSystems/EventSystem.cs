@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not Unity's code): the event system. No graphics are drawn, so a
-// raycast finds the raycast-target graphics whose rect holds the point, topmost first; the host
+// raycast finds the raycast-target graphics whose rect holds the point, the last drawn first; the host
 // example delivers taps to objects by name through ExecuteEvents.
 using System;
 using System.Collections.Generic;
@@ -85,28 +85,44 @@ namespace UnityEngine.EventSystems
         public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
 
         /// <summary>Every active raycast-target graphic whose screen rect holds the position, the
-        /// last drawn (deepest, latest sibling) first.</summary>
+        /// last drawn (later in the hierarchy) first.</summary>
         public void RaycastAll(PointerEventData eventDataPointer, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
-            var hits = new List<RaycastResult>();
-            int order = 0;
+            var hits = new List<KeyValuePair<List<int>, RaycastResult>>();
             foreach (Object o in EngineLoop.FindAll(typeof(UI.Graphic), false))
             {
                 var g = (UI.Graphic)o;
-                order++;
                 if (!g.enabled || !g.raycastTarget || !(g.transform is RectTransform rt)) continue;
                 var corners = new Vector3[4];
                 rt.GetWorldCorners(corners);
                 Vector2 p = eventDataPointer.position;
                 if (p.x >= corners[0].x && p.x <= corners[2].x && p.y >= corners[0].y && p.y <= corners[2].y)
-                    hits.Add(new RaycastResult { gameObject = g.gameObject, depth = Depth(g.transform), distance = order });
+                    hits.Add(new KeyValuePair<List<int>, RaycastResult>(DrawOrder(g.transform), new RaycastResult { gameObject = g.gameObject }));
             }
-            hits.Sort((a, b) => a.depth != b.depth ? b.depth.CompareTo(a.depth) : b.distance.CompareTo(a.distance));
-            raycastResults.AddRange(hits);
+            hits.Sort((a, b) => CompareDrawOrder(b.Key, a.Key));
+            for (int i = 0; i < hits.Count; i++)
+            {
+                RaycastResult r = hits[i].Value;
+                r.depth = hits.Count - i;
+                raycastResults.Add(r);
+            }
         }
 
-        private static int Depth(Transform t) { int d = 0; for (; t != null; t = t.parent) d++; return d; }
+        /// <summary>The sibling indices from the root down: a parent is drawn before its children,
+        /// and a sibling before the next one.</summary>
+        private static List<int> DrawOrder(Transform t)
+        {
+            var path = new List<int>();
+            for (; t != null; t = t.parent) path.Insert(0, t.GetSiblingIndex());
+            return path;
+        }
+
+        private static int CompareDrawOrder(List<int> a, List<int> b)
+        {
+            for (int i = 0; i < a.Count && i < b.Count; i++) if (a[i] != b[i]) return a[i].CompareTo(b[i]);
+            return a.Count.CompareTo(b.Count);
+        }
     }
 
     public static partial class ExecuteEvents
