@@ -22,9 +22,9 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
+        public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0)
         {
-            foreach (Type t in components) AddComponent(t);
+            foreach (Type t in components) if (t != typeof(RectTransform)) AddComponent(t);
         }
         internal GameObject(string name, bool rect)
         {
@@ -76,6 +76,7 @@ namespace UnityEngine
             foreach (RequireComponent req in type.GetCustomAttributes<RequireComponent>(true))
                 if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
+            SerializedDefaults.Fill(c);
             Attach(c);
             if (activeInHierarchy) c.Activate();
             return c;

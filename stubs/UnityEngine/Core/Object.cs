@@ -128,7 +128,7 @@ namespace UnityEngine
             }
         }
 
-        private static bool IsSerializable(Type t)
+        internal static bool IsSerializable(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return IsSerializable(t.GetElementType());
