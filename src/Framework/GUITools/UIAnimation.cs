@@ -31,7 +31,7 @@ namespace DorreMex.Framework.GUITools
 
 		public struct TransitionCallStruct
 		{
-			public TransitionCallStruct( Type baseClass, object[] additionalArgs )
+			public TransitionCallStruct( Type baseClass, params object[] additionalArgs )
 			{
 				BaseClass = baseClass;
 				AdditionalArgs = additionalArgs;
@@ -41,8 +41,8 @@ namespace DorreMex.Framework.GUITools
 			public object[] AdditionalArgs;
 		};
 		/// <summary>
-		/// This registry is static and shared. Dictionary.Add throws on a repeated type, so each
-		/// type can be registered only once while it lives.
+		/// This registry is static and shared. A type registered again, by the next controller's
+		/// Awake after a scene reload, replaces its entry.
 		/// </summary>
 		private static Dictionary< AnimationType, TransitionCallStruct > s_TransitionLibrary = new Dictionary< AnimationType, TransitionCallStruct >();
 
@@ -68,7 +68,7 @@ namespace DorreMex.Framework.GUITools
 
 		public static void RegisterTransitionType( AnimationType enumType, TransitionCallStruct transitionDescription )
 		{
-			s_TransitionLibrary.Add( enumType, transitionDescription );
+			s_TransitionLibrary[ enumType ] = transitionDescription;
 		}
 
 		public static TransitionCallStruct GetTransitionClass( AnimationType enumType )
