@@ -71,7 +71,8 @@ namespace DorreMex.Framework.GUITools
         public UIFlowScreen PopLastScreenInHistory()
         {
             // Drops the screen being left and skips null markers left by changes made outside
-            // history. Returns the new top without removing it, and throws if the history empties.
+            // history. Returns the new top and removes it too, since the change back to it puts it
+            // in again; throws if the history empties.
             m_History.Pop();
 
             while (m_History.Count > 0 && m_History.Peek() == null)
@@ -79,7 +80,7 @@ namespace DorreMex.Framework.GUITools
                 m_History.Pop();
             }
 
-            return m_History.Peek();
+            return m_History.Pop();
         }
 
         public void SetCurrentScreen(UIFlowScreen screen)

@@ -55,8 +55,9 @@ namespace DorreMex.Framework.GUITools
                 m_ScreenToHide = flowController.GetCurrentScreen();
             }
 
-            // Back navigation never inserts, so ChangeScreen pushes a null marker instead.
-            flowController.ChangeScreen(m_ScreenToHide, m_ScreenToHideTransition, m_ScreenToShow, m_ScreenToShowTransition, (!m_IsBackButton && m_InsertInHistory));
+            // Back navigation always inserts, putting the screen taken from the history back on
+            // top; a null marker there would make the next back stay on the same screen.
+            flowController.ChangeScreen(m_ScreenToHide, m_ScreenToHideTransition, m_ScreenToShow, m_ScreenToShowTransition, (m_IsBackButton || m_InsertInHistory));
         }
     }
 }
