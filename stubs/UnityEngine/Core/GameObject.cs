@@ -76,7 +76,7 @@ namespace UnityEngine
             foreach (RequireComponent req in type.GetCustomAttributes<RequireComponent>(true))
                 if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
-            Cloner.InitializeSerializedFields(c);
+            SerializedDefaults.Fill(c);
             Attach(c);
             if (activeInHierarchy) c.Activate();
             return c;
