@@ -53,6 +53,10 @@ namespace DorreMex.Photosphere.Example
                 return "";
             }
             string argument = words.Length > 1 ? words[1] : "";
+            if ((words[0] == "click" || words[0] == "hold" || words[0] == "type") && AndroidDevice.openPopup != null)
+            {
+                return "error: a popup is open; answer it with popup N";
+            }
             try
             {
                 switch (words[0])
@@ -239,7 +243,12 @@ namespace DorreMex.Photosphere.Example
             if (text != null) return text.text == "" ? null : name + ": \"" + text.text + "\"";
             LoadingScreenBehaviour loading = go.GetComponent<LoadingScreenBehaviour>();
             if (loading != null) return name + ": " + Mathf.RoundToInt(loading.m_FillingBar.fillAmount * 100) + "%";
-            if (go.GetComponent<PanoramaScrollListElement>() != null) return "row";
+            if (go.GetComponent<PanoramaScrollListElement>() != null)
+            {
+                Transform selected = go.transform.Find("SelectedIndicator");
+                Transform unselected = go.transform.Find("UnselectedIndicator");
+                return "row" + (selected.gameObject.activeSelf ? " (selected)" : unselected.gameObject.activeSelf ? " (not selected)" : "");
+            }
             Image image = go.GetComponent<Image>();
             if (image != null && image.sprite != null) return name + ": picture " + image.sprite.texture.width + "x" + image.sprite.texture.height;
             if (go.GetComponent<PanoramaScreen>() != null || go.GetComponent<CanvasGroup>() != null

@@ -49,14 +49,19 @@ namespace UnityEngine
             return condition();
         }
 
+        /// <summary>Calls the action on the components live when the phase starts (one woken or
+        /// enabled during the phase waits for the next frame), skipping those gone meanwhile.</summary>
         private static void ForEachLive(Action<Component> action, bool includeDisabled = false)
         {
-            foreach (Component c in s_Components.ToArray())
-            {
-                if (c.m_Destroyed || !c.m_GameObject.activeInHierarchy) continue;
-                if (!includeDisabled && !(c.m_EnabledCalled && c.m_Started)) continue;
-                action(c);
-            }
+            var live = s_Components.FindAll(c => IsLive(c, includeDisabled));
+            foreach (Component c in live)
+                if (IsLive(c, includeDisabled)) action(c);
+        }
+
+        private static bool IsLive(Component c, bool includeDisabled)
+        {
+            if (c.m_Destroyed || !c.m_GameObject.activeInHierarchy) return false;
+            return includeDisabled || (c.m_EnabledCalled && c.m_Started);
         }
 
         /// <summary>Destroys every object and clears the engine's state (for tests and a new run).</summary>
