@@ -24,9 +24,7 @@ namespace DorreMex.Photosphere
 
         public override void NotifyInputMoved(int inputId, Vector2 position, float timeStamp)
         {
-            Vector2 previous;
-            bool known = m_RecordedInputs.ContainsKey(inputId);
-            previous = known ? m_RecordedInputs[inputId].Position : position;
+            Vector2 previous = m_RecordedInputs.ContainsKey(inputId) ? m_RecordedInputs[inputId].Position : position;
             base.NotifyInputMoved(inputId, position, timeStamp);
 
             // Dragging the picture right turns the view left, as if the sphere were moved.
