@@ -1,5 +1,4 @@
 using UnityEngine;
-using DorreMex.Framework.Ads;
 using DorreMex.Framework.Controls;
 using DorreMex.Framework.NativeTools;
 using DorreMex.Framework.PatternsAndStructures;
@@ -52,11 +51,6 @@ namespace DorreMex.Photosphere
         private void Start()
         {
             m_SphereControls = new SphereControls(m_ViewerCamera.transform);
-            m_ViewerUI.gameObject.SetActive(false);
-            if (AdManager.Instance.AdsRemoved)
-            {
-                RemoveAdBanner();
-            }
 
             PictureDatabase.Instance.LoadDatabase();
             SpherePicture[] pictures = PictureDatabase.Instance.GetPictures().ToArray();
