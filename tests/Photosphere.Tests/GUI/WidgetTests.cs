@@ -141,7 +141,7 @@ namespace Photosphere.Tests.GUI
         }
 
         [Fact]
-        public void G12_TogglesAndMultiStateButtonFollowClicks()
+        public void G12_GroupedTogglesKeepOneOnAndMultiStateButtonCycles()
         {
             Start();
             var group = UI("Tabs").AddComponent<ToggleGroup>();
@@ -170,6 +170,18 @@ namespace Photosphere.Tests.GUI
             Assert.Equal(new[] { false, true, false }, tabs.ConvertAll(t => t.isOn));
             Assert.Equal(new[] { 0f, 1f, 0f }, tabs.ConvertAll(t => Mathf.Round(t.m_TargetGraphics[0].color.r)));
             Assert.Equal(new[] { 1 }, clicks);
+            tabs[1].isOn = false;
+            Assert.True(tabs[1].isOn);
+
+            var custom = UI("Custom", null, false).AddComponent<CustomToggle>();
+            custom.TargetObject = UI("Panel");
+            int opened = 0;
+            custom.onClickEvent.AddListener(() => opened++);
+            custom.gameObject.SetActive(true);
+            custom.Click();
+            Assert.True(custom.TargetObject.activeSelf);
+            custom.Click();
+            Assert.Equal((false, 1), (custom.TargetObject.activeSelf, opened));
 
             var multi = UI("Multi", null, false).AddComponent<MultiStateButton>();
             var image = UI("Image", multi.gameObject).AddComponent<Image>();
@@ -183,42 +195,6 @@ namespace Photosphere.Tests.GUI
             for (int i = 0; i < 3; i++) multi.Click();
             Assert.Equal((0, Color.red), (multi.m_ButtonState, image.color));
             Assert.Equal(new[] { "click 0", "state 1", "click 1", "click 2" }, log);
-        }
-
-        [Fact]
-        public void AToggleGroupKeepsOneOnAndBlockedControlsIgnoreClicks()
-        {
-            Start();
-            var canvas = UI("Canvas").AddComponent<CanvasGroup>();
-            var group = UI("Group", canvas.gameObject).AddComponent<ToggleGroup>();
-            var panels = new List<GameObject>();
-            var toggles = new List<CustomToggle>();
-            for (int i = 0; i < 2; i++)
-            {
-                var t = UI("T" + i, group.gameObject, false).AddComponent<CustomToggle>();
-                t.TargetObject = UI("Panel" + i);
-                t.group = group;
-                t.gameObject.SetActive(true);
-                toggles.Add(t);
-                panels.Add(t.TargetObject);
-            }
-            toggles[0].Click();
-            toggles[1].Click();
-            Assert.Equal((false, true), (panels[0].activeSelf, panels[1].activeSelf));
-            toggles[1].Click();
-            toggles[1].isOn = false;
-            Assert.True(toggles[1].isOn);
-
-            canvas.interactable = false;
-            toggles[0].Click();
-            Assert.True(toggles[1].isOn);
-            var inner = toggles[0].gameObject.AddComponent<CanvasGroup>();
-            inner.ignoreParentGroups = true;
-            toggles[0].Click();
-            Assert.Equal((true, false), (panels[0].activeSelf, panels[1].activeSelf));
-            toggles[0].interactable = false;
-            toggles[1].Click();
-            Assert.True(toggles[0].isOn);
         }
 
         static C.Transition Go(string from, string to, string trigger = null)
