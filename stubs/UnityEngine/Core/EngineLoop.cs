@@ -73,6 +73,7 @@ namespace UnityEngine
             s_Components.Clear();
             s_DestroyQueue.Clear();
             Exceptions.Clear();
+            Debug.messages.Clear();
             Time.ResetTime();
             Input.ResetInput();
             OnReset?.Invoke();

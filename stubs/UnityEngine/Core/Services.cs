@@ -21,7 +21,7 @@ namespace UnityEngine
         public static int frameCount { get; private set; }
 
         internal static void Advance() { deltaTime = frameStep * timeScale; time += deltaTime; frameCount++; }
-        internal static void ResetTime() { time = 0; deltaTime = 0; frameCount = 0; timeScale = 1f; }
+        internal static void ResetTime() { time = 0; deltaTime = 0; frameCount = 0; timeScale = 1f; frameStep = 1f / 30f; }
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }

@@ -22,8 +22,15 @@ namespace UnityEngine.Events
         protected void InvokeAll(params object[] args)
         {
             if (m_Calls == null) m_Calls = new List<Delegate>();
-            foreach (Delegate d in m_PersistentCalls.ToArray()) d.DynamicInvoke(args);
-            foreach (Delegate d in m_Calls.ToArray()) d.DynamicInvoke(args);
+            foreach (Delegate d in m_PersistentCalls.ToArray()) Call(d, args);
+            foreach (Delegate d in m_Calls.ToArray()) Call(d, args);
+        }
+
+        /// <summary>A listener's exception reaches the caller as it was thrown.</summary>
+        private static void Call(Delegate d, object[] args)
+        {
+            try { d.DynamicInvoke(args); }
+            catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         }
         protected void Add(Delegate d) { if (m_Calls == null) m_Calls = new List<Delegate>(); m_Calls.Add(d); }
         protected void Remove(Delegate d) { if (m_Calls != null) m_Calls.Remove(d); }
