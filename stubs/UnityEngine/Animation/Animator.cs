@@ -53,7 +53,6 @@ namespace UnityEngine
         public void ResetTrigger(string name) { Set(name, 0f); }
         public bool GetBool(string name) { return Get(name) != 0f; }
         public float GetFloat(string name) { return Get(name); }
-        public int GetInteger(string name) { return (int)Get(name); }
 
         private string NameOf(int id)
         {
@@ -160,7 +159,7 @@ namespace UnityEngine
                     stringParameter = e.stringParameter, floatParameter = e.floatParameter,
                     intParameter = e.intParameter, objectReferenceParameter = e.objectReferenceParameter
                 };
-                gameObject.SendMessage(e.function, evt, SendMessageOptions.RequireReceiver);
+                gameObject.SendMessage(e.function, evt);
             }
         }
 

@@ -21,11 +21,8 @@ namespace UnityEngine
         internal int m_ShortNameHash;
         internal float m_NormalizedTime;
         internal float m_Length;
-
-        public int shortNameHash { get { return m_ShortNameHash; } }
         /// <summary>Time in the state over its length (1 or more once played through).</summary>
         public float normalizedTime { get { return m_NormalizedTime; } }
-        public float length { get { return m_Length; } }
         public bool IsName(string name) { return Animator.StringToHash(name) == m_ShortNameHash; }
     }
 

@@ -6,8 +6,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public sealed partial class GameObject : Object
     {
         [NonSerialized] internal readonly List<Component> m_Components = new List<Component>();
@@ -123,9 +121,8 @@ namespace UnityEngine
             return null;
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName) { SendMessage(methodName, null); }
+        public void SendMessage(string methodName, object value)
         {
             bool received = false;
             foreach (Component c in m_Components.ToArray())
@@ -136,7 +133,7 @@ namespace UnityEngine
                 received = true;
                 EngineLoop.Invoke(c, m, m.GetParameters().Length == 0 ? null : new[] { value });
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
+            if (!received)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 

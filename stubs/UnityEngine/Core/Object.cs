@@ -16,7 +16,6 @@ namespace UnityEngine
         [NonSerialized] private string m_Name;
 
         public virtual string name { get { return m_Name ?? ""; } set { m_Name = value; } }
-        public int GetInstanceID() { return m_InstanceId; }
 
         private static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
         public static bool operator ==(Object a, Object b)
@@ -26,7 +25,6 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return !IsNull(o); }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && IsNull(this); }
         public override int GetHashCode() { return m_InstanceId; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -45,7 +43,6 @@ namespace UnityEngine
             foreach (Object o in EngineLoop.FindAll(type, false)) return o;
             return null;
         }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object[] FindObjectsOfType(Type type) { return EngineLoop.FindAll(type, false).ToArray(); }
 
         public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null); }

@@ -4,26 +4,15 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera }
 
     public partial class Camera : Behaviour
     {
         public int cullingMask = -1;
         public float orthographicSize = 5f;
-        public bool orthographic = true;
-        public float fieldOfView = 60f;
         public RenderTexture targetTexture { get; set; }
         /// <summary>Stand-in only: how many times Render() was asked.</summary>
         public int renderCount { get; private set; }
-
-        public static Camera main
-        {
-            get
-            {
-                foreach (Camera c in allCameras) if (c.tag == "MainCamera") return c;
-                return null;
-            }
-        }
         public static Camera[] allCameras
         {
             get
@@ -52,15 +41,12 @@ namespace UnityEngine
     {
         public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
         public Camera worldCamera;
-        public float scaleFactor = 1f;
-        public int sortingOrder;
     }
 
     public sealed partial class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
         public bool ignoreParentGroups;
     }
 }

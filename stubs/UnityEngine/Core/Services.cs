@@ -14,8 +14,6 @@ namespace UnityEngine
         public static float frameStep = 1f / 30f;
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
-        public static float unscaledTime { get { return time; } }
         public static float realtimeSinceStartup { get { return time; } }
         public static float timeScale = 1f;
         public static int frameCount { get; private set; }
@@ -24,16 +22,14 @@ namespace UnityEngine
         internal static void ResetTime() { time = 0; deltaTime = 0; frameCount = 0; timeScale = 1f; frameStep = 1f / 30f; }
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
+    public enum KeyCode { Escape = 27 }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public partial struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public sealed partial class Gyroscope
@@ -53,11 +49,8 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; set; }
         public static Gyroscope gyro { get; } = new Gyroscope();
         public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
-        public static int touchCount { get { return s_Touches.Length; } }
-        public static Touch GetTouch(int index) { return s_Touches[index]; }
 
         public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
-        public static bool GetKey(KeyCode key) { return s_KeysHeld.Contains(key); }
         public static bool GetMouseButton(int button) { return s_Mouse[button]; }
         public static bool GetMouseButtonDown(int button) { return s_MouseDown[button]; }
         public static bool GetMouseButtonUp(int button) { return s_MouseUp[button]; }
@@ -92,7 +85,7 @@ namespace UnityEngine
         }
     }
 
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+    public enum ScreenOrientation { Portrait, LandscapeLeft }
 
     public static partial class Screen
     {
@@ -102,15 +95,9 @@ namespace UnityEngine
         public static bool fullScreen = true;
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11 }
 
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-        Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
-    }
+    public enum SystemLanguage { English, French, German, Italian, Japanese, Spanish }
 
     public static partial class Application
     {
@@ -118,7 +105,6 @@ namespace UnityEngine
 
         public static RuntimePlatform platform = RuntimePlatform.Android;
         public static SystemLanguage systemLanguage = SystemLanguage.English;
-        public static bool isEditor { get { return false; } }
         public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 
         /// <summary>Stand-in: a folder the host or a test chooses (default: a folder under the
@@ -154,7 +140,6 @@ namespace UnityEngine
     public static partial class SystemInfo
     {
         public static bool supportsGyroscope = true;
-        public static string deviceUniqueIdentifier = "stand-in-device";
     }
 
     /// <summary>Kept in PlayerPrefs.json in the data folder; every change is written at once.</summary>
@@ -188,22 +173,12 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Set(key, "i:" + value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-        public static void SetFloat(string key, float value) { Set(key, "f:" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
-        public static void SetString(string key, string value) { Set(key, "s:" + value); }
         public static int GetInt(string key, int defaultValue = 0)
         {
             string v = Get(key, 'i');
             return v == null ? defaultValue : int.Parse(v, System.Globalization.CultureInfo.InvariantCulture);
         }
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            string v = Get(key, 'f');
-            return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture);
-        }
-        public static string GetString(string key, string defaultValue = "") { return Get(key, 's') ?? defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save()
         {
             if (s_Values == null) return;
@@ -211,7 +186,7 @@ namespace UnityEngine
         }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning}
 
     /// <summary>Writes to the standard error stream; the last messages are kept for a test to read.</summary>
     public static partial class Debug
@@ -228,14 +203,9 @@ namespace UnityEngine
             if (messages.Count > 1000) messages.RemoveAt(0);
             if (printToConsole) Console.Error.WriteLine("[" + type + "] " + text);
         }
-
-        public static void Log(object message) { Write(LogType.Log, message); }
-        public static void Log(object message, Object context) { Write(LogType.Log, message); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
         public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-        public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
     }
 }

@@ -6,7 +6,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
-    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected, Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel }
+    public enum EventTriggerType { PointerDown, PointerUp, PointerClick, Drag, InitializePotentialDrag, BeginDrag, EndDrag }
 
     public partial class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler,
         IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler

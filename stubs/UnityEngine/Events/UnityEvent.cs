@@ -16,9 +16,6 @@ namespace UnityEngine.Events
         [SerializeField] internal List<Delegate> m_PersistentCalls = new List<Delegate>();
         [NonSerialized] internal List<Delegate> m_Calls = new List<Delegate>();
 
-        public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
-
         protected void InvokeAll(params object[] args)
         {
             if (m_Calls == null) m_Calls = new List<Delegate>();
@@ -50,7 +47,6 @@ namespace UnityEngine.Events
     public abstract partial class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         /// <summary>Stand-in only: a listener as a scene file stores it.</summary>
         public void AddPersistentListener(UnityAction<T0> call) { m_PersistentCalls.Add(call); }
         public void Invoke(T0 arg0) { InvokeAll(arg0); }
@@ -59,9 +55,5 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract partial class UnityEvent<T0, T1> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0, T1> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
-        public void AddPersistentListener(UnityAction<T0, T1> call) { m_PersistentCalls.Add(call); }
-        public void Invoke(T0 arg0, T1 arg1) { InvokeAll(arg0, arg1); }
     }
 }

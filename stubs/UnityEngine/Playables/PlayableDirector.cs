@@ -40,9 +40,6 @@ namespace UnityEngine.Playables
             time = 0;
         }
 
-        /// <summary>Binds an exposed name to a scene object for this director's clips.</summary>
-        public void SetReferenceValue(string id, Object value) { m_References[id] = value; }
-
         public Object GetReferenceValue(string id, out bool idValid)
         {
             idValid = m_References.TryGetValue(id, out Object value);

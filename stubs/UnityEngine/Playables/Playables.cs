@@ -38,7 +38,7 @@ namespace UnityEngine.Playables
 
     public partial struct FrameData
     {
-        public enum EvaluationType { Evaluate, Playback }
+        public enum EvaluationType { Playback }
 
         public EvaluationType evaluationType { get; internal set; }
     }
@@ -57,8 +57,6 @@ namespace UnityEngine.Playables
     public partial struct Playable
     {
         internal PlayableNode m_Node;
-
-        public static Playable Null { get { return new Playable(); } }
         public bool IsNull() { return m_Node == null; }
         public double GetTime() { return m_Node == null ? 0 : m_Node.m_Time; }
         public double GetDuration() { return m_Node == null ? 0 : m_Node.m_Duration; }

@@ -8,7 +8,7 @@ using UnityEngine.Playables;
 namespace UnityEngine.Timeline
 {
     [Flags]
-    public enum ClipCaps { None = 0, Extrapolation = 1 << 1 }
+    public enum ClipCaps { Extrapolation = 1 << 1 }
 
     public interface ITimelineClipAsset
     {

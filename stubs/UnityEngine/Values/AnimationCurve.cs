@@ -50,37 +50,6 @@ namespace UnityEngine
 
         private Keyframe[] Keys => m_Keys ?? (m_Keys = new Keyframe[0]);
 
-        public int length => Keys.Length;
-
-        public Keyframe this[int index] => Keys[index];
-
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-
-        public int AddKey(Keyframe key)
-        {
-            var list = new List<Keyframe>(Keys);
-            for (int i = 0; i < list.Count; i++)
-                if (list[i].time == key.time) return -1;
-            int index = 0;
-            while (index < list.Count && list[index].time < key.time) index++;
-            list.Insert(index, key);
-            m_Keys = list.ToArray();
-            return index;
-        }
-
-        public int MoveKey(int index, Keyframe key)
-        {
-            RemoveKey(index);
-            return AddKey(key);
-        }
-
-        public void RemoveKey(int index)
-        {
-            var list = new List<Keyframe>(Keys);
-            list.RemoveAt(index);
-            m_Keys = list.ToArray();
-        }
-
         public float Evaluate(float time)
         {
             Keyframe[] k = Keys;
@@ -111,15 +80,6 @@ namespace UnityEngine
             return new AnimationCurve(
                 new Keyframe(timeStart, valueStart, 0f, tangent),
                 new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value) =>
-            Linear(timeStart, value, timeEnd, value);
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
         }
 
         public bool Equals(AnimationCurve other)

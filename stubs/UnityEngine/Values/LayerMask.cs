@@ -9,16 +9,9 @@ namespace UnityEngine
     [Serializable]
     public partial struct LayerMask
     {
-        private int m_Mask;
-
         private static readonly object s_Lock = new object();
         private static readonly Dictionary<string, int> s_Layers = new Dictionary<string, int> { { "Default", 0 }, { "UI", 5 } };
         private static int s_NextLayer = 8;
-
-        public int value { get => m_Mask; set => m_Mask = value; }
-
-        public static implicit operator int(LayerMask mask) => mask.m_Mask;
-        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 
         public static int NameToLayer(string layerName)
         {
@@ -31,28 +24,6 @@ namespace UnityEngine
                 s_Layers[layerName] = layer;
                 return layer;
             }
-        }
-
-        public static string LayerToName(int layer)
-        {
-            lock (s_Lock)
-            {
-                foreach (var pair in s_Layers)
-                    if (pair.Value == layer) return pair.Key;
-            }
-            return "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            if (layerNames == null) throw new ArgumentNullException(nameof(layerNames));
-            int mask = 0;
-            foreach (string name in layerNames)
-            {
-                int layer = NameToLayer(name);
-                if (layer != -1) mask |= 1 << layer;
-            }
-            return mask;
         }
     }
 }
