@@ -74,7 +74,7 @@ namespace DorreMex.Framework.NativeTools
 		{
 			for (int i = 0; i < m_RestorePurchasesButtons.Count; i++)
 			{
-				m_RestorePurchasesButtons[i].SetActive(Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.OSXPlayer);
+				m_RestorePurchasesButtons[i].SetActive(false);
 			}
 		}
 

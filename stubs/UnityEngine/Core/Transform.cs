@@ -112,6 +112,8 @@ namespace UnityEngine
             set { localPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value); }
         }
 
+        public Vector3 forward { get { return rotation * Vector3.forward; } }
+
         /// <summary>Moves along the object's own axes.</summary>
         public void Translate(Vector3 translation) { position += rotation * translation; }
         /// <summary>Turns around the object's own axes.</summary>

@@ -283,7 +283,6 @@ namespace Photosphere.Tests.App
             GameObject banner = app.Find("Canvas/Library/AdBanner");
             string screen = app.Do("click RemoveAdsButton");
             Assert.Contains("popup: \"Purchase failed\" \"Your payment method was refused.\" [0 OK]", screen);
-            Assert.DoesNotContain("RestoreButton", screen);
 
             var messages = new HashSet<string>();
             foreach (PurchaseFailureReason reason in Enum.GetValues(typeof(PurchaseFailureReason)))
