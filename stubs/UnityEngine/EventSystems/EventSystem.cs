@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not Unity's code): the event system. No graphics are drawn, so a
-// raycast finds the raycast-target graphics whose rect holds the point, the last drawn first; the host
+// raycast finds the raycast-target graphics whose rect holds the point and whose raycaster is enabled, the last drawn first; the host
 // example delivers taps to objects by name through ExecuteEvents.
 using System;
 using System.Collections.Generic;
@@ -79,6 +79,9 @@ namespace UnityEngine.EventSystems
             {
                 var g = (UI.Graphic)o;
                 if (!g.enabled || !g.raycastTarget || !(g.transform is RectTransform rt)) continue;
+                // The nearest raycaster above the graphic casts for it; a disabled one blocks it.
+                UI.GraphicRaycaster caster = g.GetComponentInParent<UI.GraphicRaycaster>();
+                if (caster != null && !caster.enabled) continue;
                 var corners = new Vector3[4];
                 rt.GetWorldCorners(corners);
                 Vector2 p = eventDataPointer.position;

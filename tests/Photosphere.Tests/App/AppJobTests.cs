@@ -193,8 +193,8 @@ namespace Photosphere.Tests.App
             Assert.Contains("DeleteConfirmationText: \"1 element has been deleted from your library\"", screen);
             Assert.Equal(2, app.Files().Length);
 
-            // The confirmation covers the menu until it has faded.
-            screen = app.Do("frames 30", "click RowOptionsButton", "click RenameButton", "type Title gamma");
+            // The library takes no taps while the confirmation's timeline plays.
+            screen = app.Do("frames 40", "click RowOptionsButton", "click RenameButton", "type Title gamma");
             Assert.Equal(new[] { "gamma" }, Titles(screen));
             Assert.Equal(new[] { "gamma" }, Titles(app.Restart()));
         }
