@@ -34,6 +34,8 @@ namespace DorreMex.Photosphere.Example
             EngineLoop.Reset();
             Application.quitRequested = false;
             Application.persistentDataPath = dataPath;
+            // The phone is held upright, facing the horizon.
+            UnityEngine.Input.gyro.attitude = Quaternion.Euler(90, 0, 0);
             var host = new Host(PhotosphereScene.Build());
             EngineLoop.RunFrame();
             EngineLoop.RunUntil(() => !host.Scene.Loading.gameObject.activeSelf, 600);
