@@ -10,10 +10,6 @@ namespace Heyzap
 {
     public static partial class HeyzapAds
     {
-        /// <summary>Stand-in only: the publisher ID given to Start, null before.</summary>
-        public static string publisherId;
-        public static bool? gdprConsent;
-        public static bool testSuiteShown;
         /// <summary>Stand-in only: fetches (and banner loads) report a failure while set.</summary>
         public static bool failFetches;
         /// <summary>Stand-in only: rewarded views end before completion while set.</summary>
@@ -26,7 +22,7 @@ namespace Heyzap
         {
             EngineLoop.OnReset += () =>
             {
-                publisherId = null; gdprConsent = null; testSuiteShown = failFetches = endViewsEarly = false;
+                failFetches = endViewsEarly = false;
                 shown.Clear();
                 HZInterstitialAd.s_Ad.Clear(); HZVideoAd.s_Ad.Clear(); HZIncentivizedAd.s_Ad.Clear(); HZBannerAd.Clear();
             };
@@ -35,9 +31,9 @@ namespace Heyzap
         /// <summary>Makes sure the reset above is registered before any ad is used.</summary>
         internal static void Touch() { }
 
-        public static void Start(string publisherId, int flags) { HeyzapAds.publisherId = publisherId; }
-        public static void SetGdprConsent(bool consent) { gdprConsent = consent; }
-        public static void ShowMediationTestSuite() { testSuiteShown = true; }
+        public static void Start(string publisherId, int flags) { }
+        public static void SetGdprConsent(bool consent) { }
+        public static void ShowMediationTestSuite() { }
 
         /// <summary>Stand-in only: the user taps the ad on screen (the full-screen ad if one is
         /// showing, else the banner); false if none is.</summary>

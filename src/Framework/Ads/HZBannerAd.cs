@@ -48,7 +48,11 @@ namespace DorreMex.Framework.Ads
             return (adState, adTag) =>
             {
                 if (adState == "loaded")
+                {
+                    // A Heyzap banner appears when it loads while shown
+                    if (m_Shown) OnShow();
                     OnLoadSuccess();
+                }
                 // Also runs OnLoadError, which starts a retry timer that Update never counts down
                 // for banners.
                 if (adState == "error")

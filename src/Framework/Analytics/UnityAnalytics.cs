@@ -29,11 +29,12 @@ namespace DorreMex.Framework.Analytics
             UnityEngine.Analytics.Analytics.CustomEvent(eventName, data);
         }
 
-        /// <summary>
-        /// Empty body: purchase events are not sent to Unity Analytics.
-        /// </summary>
         public override void LogPurchaseEvent(Product product)
         {
+            Dictionary<string, object> data = new Dictionary<string, object>();
+            data["item_id"] = product.definition.id;
+            data["price"] = product.metadata.localizedPriceString;
+            UnityEngine.Analytics.Analytics.CustomEvent("purchase", data);
         }
     }
 }

@@ -157,7 +157,7 @@ namespace Photosphere.Tests.Services
         public void SeenAndClickedCountsReachProfileAnalyticsAndAdTest()
         {
             Fresh();
-            AdManager ads = Ads(a => a.m_EnableStaticInterstitials = true);
+            AdManager ads = Ads(a => { a.m_EnableStaticInterstitials = true; a.m_EnableBanners = true; a.m_ShowBannerOnLoad = true; });
             var testGo = new GameObject("AdTest");
             testGo.SetActive(false);
             var adTest = testGo.AddComponent<AdTest>();
@@ -170,12 +170,15 @@ namespace Photosphere.Tests.Services
             EngineLoop.RunFrame();
             Assert.True(HeyzapAds.ClickAd());
             EngineLoop.RunFrame();
+            Assert.True(HeyzapAds.ClickAd());
 
             Assert.Equal(1, profile.InterstitialsSeenLifetime);
             Assert.Equal(1, profile.InterstitialsClickedLifetime);
+            Assert.Equal(1, profile.BannersSeenLifetime);
+            Assert.Equal(1, profile.BannersClickedLifetime);
             var names = UnityEngine.Analytics.Analytics.events.ConvertAll(e => e.Key);
-            Assert.Equal(new[] { "ad_interstitial_shown", "ad_interstitial_clicked" }, names);
-            Assert.Equal("menu", UnityEngine.Analytics.Analytics.events[1].Value["tag"]);
+            Assert.Equal(new[] { "ad_banner_shown", "ad_interstitial_shown", "ad_interstitial_clicked", "ad_banner_clicked" }, names);
+            Assert.Equal("menu", UnityEngine.Analytics.Analytics.events[2].Value["tag"]);
             Assert.Equal(ads.GetDebugInfo(), adTest.m_Text.text);
         }
     }
