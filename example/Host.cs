@@ -74,6 +74,7 @@ namespace DorreMex.Photosphere.Example
                     case "pick": AndroidDevice.PickFile(Path.GetFullPath(argument)); break;
                     case "cancel": AndroidDevice.Cancel(); break;
                     case "rotate": Rotate(); break;
+                    case "drag": Drag(argument); break;
                     case "frames": EngineLoop.RunFrames(ParseInt(argument)); return Show();
                     case "show": return Show();
                     case "quit": return null;
@@ -163,6 +164,26 @@ namespace DorreMex.Photosphere.Example
             if (!field.isFocused) throw new ArgumentException(name + " can't be edited now");
             field.TypeText(new string('\b', field.text.Length) + text);
             field.EndEdit();
+        }
+
+        /// <summary>
+        /// One finger down on the middle of the screen, moved by DX, DY pixels over a few frames,
+        /// then lifted, as the device reports touches to the controls.
+        /// </summary>
+        private static void Drag(string argument)
+        {
+            const int steps = 4;
+            string[] words = argument.Split(' ');
+            if (words.Length != 2) throw new ArgumentException("drag DX DY");
+            var move = new Vector2(float.Parse(words[0], CultureInfo.InvariantCulture), float.Parse(words[1], CultureInfo.InvariantCulture));
+            var start = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            for (int i = 0; i <= steps + 1; i++)
+            {
+                TouchPhase phase = i == 0 ? TouchPhase.Began : i <= steps ? TouchPhase.Moved : TouchPhase.Ended;
+                UnityEngine.Input.SetTouches(new Touch { fingerId = 0, position = start + move * Mathf.Min(i, steps) / steps, phase = phase });
+                EngineLoop.RunFrame();
+            }
+            UnityEngine.Input.SetTouches();
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace DorreMex.Photosphere.Example
     /// </summary>
     public static class Program
     {
-        private const string c_Commands = "commands: click NAME | hold NAME SECONDS | type NAME TEXT | key escape | popup N | pick PATH | cancel | rotate | frames N | show | quit";
+        private const string c_Commands = "commands: click NAME | hold NAME SECONDS | type NAME TEXT | key escape | popup N | pick PATH | cancel | rotate | drag DX DY | frames N | show | quit";
 
         public static int Main(string[] args)
         {

@@ -104,15 +104,9 @@ namespace Photosphere.Tests.App
             app.Do("click alpha");
             Transform camera = app.Scene.ViewerCamera.transform;
 
-            // A drag of a fifth of the screen's width to the right turns the view 36 degrees left.
-            foreach (var (phase, x) in new[] { (TouchPhase.Began, 500), (TouchPhase.Moved, 600), (TouchPhase.Moved, 716), (TouchPhase.Ended, 716) })
-            {
-                Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(x, 900), phase = phase });
-                EngineLoop.RunFrame();
-            }
-            Input.SetTouches();
-            Assert.Equal(324f, camera.eulerAngles.y, 1);
-            Assert.Equal(0f, camera.eulerAngles.x, 1);
+            // Half the screen's width to the right turns the view 90 degrees left; the pitch stops at its clamp.
+            Assert.Contains("camera turned (0.0, 270.0, 0.0)", app.Do("drag 540 0"));
+            Assert.Contains("camera turned (89.0, 0.0, 0.0)", app.Do("drag -540 2000"));
 
             Assert.Contains("ControlText: \"Controls: Gyroscope\"", app.Do("click ControlWidget"));
             // The device held upright looks at the horizon.
