@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (not Unity's code): Transform (hierarchy, local and world
 // position, rotation and scale) and RectTransform (anchors, pivot, size and the rect they give).
+// A root canvas fills the screen: an overlay canvas in pixels, a camera canvas in front of its camera.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -81,7 +82,7 @@ namespace UnityEngine
         }
 
         public virtual Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-        public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
+        public virtual Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 
         public Quaternion rotation
         {
@@ -91,19 +92,20 @@ namespace UnityEngine
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale
         {
-            get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
+            get { return m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale); }
         }
 
         public Vector3 TransformPoint(Vector3 p)
         {
-            Vector3 local = localPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
+            Vector3 local = localPosition + m_LocalRotation * Vector3.Scale(localScale, p);
             return m_Parent == null ? local : m_Parent.TransformPoint(local);
         }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 inParent = m_Parent == null ? p : m_Parent.InverseTransformPoint(p);
             Vector3 v = Quaternion.Inverse(m_LocalRotation) * (inParent - localPosition);
-            return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
+            Vector3 scale = localScale;
+            return new Vector3(Div(v.x, scale.x), Div(v.y, scale.y), Div(v.z, scale.z));
         }
 
         public Vector3 position
@@ -133,16 +135,6 @@ namespace UnityEngine
         public Vector2 anchoredPosition { get { return m_AnchoredPosition; } set { m_AnchoredPosition = value; } }
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
         public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
-        public Vector2 offsetMin
-        {
-            get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
-            set { Vector2 d = value - offsetMin; m_SizeDelta -= d; m_AnchoredPosition += Vector2.Scale(d, Vector2.one - pivot); }
-        }
-        public Vector2 offsetMax
-        {
-            get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
-            set { Vector2 d = value - offsetMax; m_SizeDelta += d; m_AnchoredPosition += Vector2.Scale(d, pivot); }
-        }
 
         /// <summary>The parent's rect, or the screen for a root (a canvas fills the screen).</summary>
         private Rect ParentRect
@@ -181,12 +173,41 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The camera that a root canvas in Screen Space - Camera mode is placed in front
+        /// of; null for an overlay canvas (also one in camera mode without a camera) or a child.</summary>
+        internal Camera CanvasCamera
+        {
+            get
+            {
+                if (m_Parent is RectTransform) return null;
+                Canvas canvas = GetComponent<Canvas>();
+                return canvas != null && canvas.renderMode == RenderMode.ScreenSpaceCamera ? canvas.worldCamera : null;
+            }
+        }
+
+        /// <summary>A camera canvas is scaled so that its pixel height fills the camera's
+        /// orthographic view.</summary>
+        public override Vector3 localScale
+        {
+            get
+            {
+                Camera camera = CanvasCamera;
+                return camera == null ? base.localScale : Vector3.one * (2f * camera.orthographicSize / rect.height);
+            }
+            set { base.localScale = value; }
+        }
+
+        /// <summary>A root canvas sits on the screen's pixel centre, or on its camera's x, y.</summary>
         public override Vector3 localPosition
         {
             get
             {
                 if (!(m_Parent is RectTransform) && GetComponent<Canvas>() != null)
-                    return new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, m_LocalPosition.z);
+                {
+                    Camera camera = CanvasCamera;
+                    Vector3 centre = camera == null ? new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0) : camera.transform.position;
+                    return new Vector3(centre.x, centre.y, m_LocalPosition.z);
+                }
                 Vector2 p = AnchorReference + m_AnchoredPosition;
                 return new Vector3(p.x, p.y, m_LocalPosition.z);
             }

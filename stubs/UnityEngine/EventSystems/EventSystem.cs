@@ -84,6 +84,11 @@ namespace UnityEngine.EventSystems
                 if (caster != null && !caster.enabled) continue;
                 var corners = new Vector3[4];
                 rt.GetWorldCorners(corners);
+                // A camera canvas's corners are in world units: its camera maps them to pixels.
+                Transform root = rt;
+                while (root.parent is RectTransform) root = root.parent;
+                Camera camera = ((RectTransform)root).CanvasCamera;
+                if (camera != null) for (int i = 0; i < 4; i++) corners[i] = camera.WorldToScreenPoint(corners[i]);
                 Vector2 p = eventDataPointer.position;
                 if (p.x >= corners[0].x && p.x <= corners[2].x && p.y >= corners[0].y && p.y <= corners[2].y)
                     hits.Add(new KeyValuePair<List<int>, RaycastResult>(DrawOrder(g.transform), new RaycastResult { gameObject = g.gameObject }));

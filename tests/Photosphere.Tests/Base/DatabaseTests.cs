@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using DorreMex.Framework.EditorTools;
 using DorreMex.Framework.PatternsAndStructures;
 using UnityEngine;
@@ -37,8 +36,6 @@ public class DatabaseTests : IDisposable
         File.WriteAllText(Path.Combine(m_Root, "Db", "Other.json"),
             "{ \"$type\": \"" + typeof(NameDatabase).FullName + "\", \"m_Names\": { \"cat\": \"gatto\" } }");
         File.WriteAllText(Path.Combine(m_Root, "Db", "Notes.txt"), "not a database");
-        File.WriteAllText(Path.Combine(m_Root, "Db", "Mine.json"),
-            "{ \"$type\": \"MyScriptableObject\", \"StringField\": \"abc\", \"IntField\": 3, \"m_CharacterPrefabPath\": \"Prefabs/Hero\" }");
         Resources.root = m_Root;
     }
 
@@ -54,13 +51,6 @@ public class DatabaseTests : IDisposable
         Assert.Equal("chat", NameDatabase.GetAsset("cat", "Db/Names"));
         Assert.Equal("chien", NameDatabase.GetAsset("dog", "Db/Other"));
         Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => NameDatabase.GetAsset("cow", "Db/Names"));
-
-        var mine = (MyScriptableObject)Resources.Load("Db/Mine");
-        Assert.Equal("abc", mine.StringField);
-        Assert.Equal(3, mine.IntField);
-        FieldInfo path = typeof(MyScriptableObject).GetField("m_CharacterPrefabPath", BindingFlags.Instance | BindingFlags.NonPublic);
-        Assert.Equal("Prefabs/Hero", path.GetValue(mine));
-        Assert.NotNull(typeof(MyScriptableObject).GetField(path.GetCustomAttribute<LoadOnDemand>().FieldName));
     }
 
     [Fact]

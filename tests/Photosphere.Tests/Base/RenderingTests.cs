@@ -38,12 +38,22 @@ public class ScreenshotTests
     [Fact]
     public void ScreenshotRegion_CoversItsRectOnScreenAndKeepsItsTexture()
     {
-        var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
-        var area = new GameObject("Region", typeof(RectTransform));
-        area.transform.SetParent(canvas.transform, false);
-        ((RectTransform)area.transform).sizeDelta = new Vector2(200f, 100f);
-        ScreenshotRegion region = area.AddComponent<ScreenshotRegion>();
+        ScreenshotRegion Region(RenderMode mode)
+        {
+            var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
+            canvas.GetComponent<Canvas>().renderMode = mode;
+            canvas.GetComponent<Canvas>().worldCamera = new GameObject("Camera").AddComponent<Camera>();
+            canvas.GetComponent<Canvas>().worldCamera.orthographicSize = 15f;
+            var area = new GameObject("Region", typeof(RectTransform));
+            area.transform.SetParent(canvas.transform, false);
+            ((RectTransform)area.transform).sizeDelta = new Vector2(200f, 100f);
+            return area.AddComponent<ScreenshotRegion>();
+        }
+        // A camera canvas (orthographic size 15: a 64th of a world unit a pixel) maps back to the same pixels.
+        Texture2D onCamera = Region(RenderMode.ScreenSpaceCamera).TakeScreenshot();
+        Assert.Equal(new[] { 200, 100 }, new[] { onCamera.width, onCamera.height });
 
+        ScreenshotRegion region = Region(RenderMode.ScreenSpaceOverlay);
         Texture2D shot = region.TakeScreenshot();
         Assert.Equal(new[] { 200, 100 }, new[] { shot.width, shot.height });
         Assert.Same(shot, region.TakeScreenshot());

@@ -20,7 +20,9 @@ namespace Photosphere.Tests.GUI
             var cam = new GameObject("Camera").AddComponent<Camera>();
             cam.orthographicSize = 960;
             m_Canvas = UI("Canvas", null, false);
-            m_Canvas.AddComponent<Canvas>().worldCamera = cam;
+            Canvas canvas = m_Canvas.AddComponent<Canvas>();
+            canvas.renderMode = RenderMode.ScreenSpaceCamera;
+            canvas.worldCamera = cam;
             var c = m_Canvas.AddComponent<UIAnimationController>();
             c.m_AnimationsData = new List<UIAnimationData>(data);
             m_Group = m_Canvas.GetComponent<CanvasGroup>();
@@ -79,12 +81,13 @@ namespace Photosphere.Tests.GUI
             m_Canvas.SetActive(true);
             EngineLoop.RunFrame();
 
-            // FromRight starts half the canvas plus the shop's half width right of the centre.
+            // The canvas is centred on its camera at 1 world unit a pixel: FromRight starts with the
+            // shop's left edge (740 - 200) on the canvas's right edge (0 + 540).
             ctl.FireEvent("ShowShop");
-            Assert.Equal(new Vector3(740, 960, 0), shop.transform.position);
+            Assert.Equal(new Vector3(740, 0, 0), shop.transform.position);
             Assert.False(m_Group.interactable);
             EngineLoop.RunFrames(16);
-            Assert.Equal(new Vector3(540, 960, 0), shop.transform.position);
+            Assert.Equal(Vector3.zero, shop.transform.position);
             Assert.True(m_Group.interactable);
 
             var trigger = UI("Hide", m_Canvas, false);
@@ -92,7 +95,7 @@ namespace Photosphere.Tests.GUI
             trigger.SetActive(true);
             trigger.GetComponent<Button>().Click();
             EngineLoop.RunFrames(8);
-            Assert.InRange(shop.transform.position.x, 541f, 739f);
+            Assert.InRange(shop.transform.position.x, 1f, 739f);
             Assert.Equal(Vector3.one, main.transform.localScale);
             Assert.True(EngineLoop.RunUntil(() => badge.activeSelf, 30));
             Assert.Equal((740f, Vector3.one), (shop.transform.position.x, main.transform.localScale));

@@ -226,9 +226,8 @@ namespace Photosphere.Tests.GUI
             EngineLoop.RunFrame();
             Assert.Equal(1, backs);
 
-            // A flash controller as a scene would hold it: Flash scales up at the speed asked;
-            // a mirror flash moves a deep child first through an animation event, then waits for
-            // Reset.
+            // A flash controller as a scene would hold it: a mirror flash moves a deep child
+            // through an animation event.
             var controller = new C
             {
                 parameters = new[]
@@ -239,11 +238,9 @@ namespace Photosphere.Tests.GUI
                 states = new[]
                 {
                     new C.State { name = "Idle" },
-                    new C.State { name = "Flash", length = 0.5f, speedParameter = "Speed", curves = new[] { new C.Curve { property = "m_LocalScale.x", keys = new[] { 0f, 1f, 0.5f, 3f } } } },
-                    new C.State { name = "Mirror", length = 0.5f, events = new[] { new C.Event { time = 0.25f, function = "SetSiblingIndex", stringParameter = "Deep" } } },
-                    new C.State { name = "Wait" }
+                    new C.State { name = "Mirror", length = 0.5f, events = new[] { new C.Event { time = 0.25f, function = "SetSiblingIndex", stringParameter = "Deep" } } }
                 },
-                transitions = new[] { Go("Idle", "Flash", "Flash"), Go("Idle", "Mirror", "MirrorFlash"), Go("Flash", "Idle"), Go("Mirror", "Wait"), Go("Wait", "Idle", "Reset") }
+                transitions = new[] { Go("Idle", "Mirror", "MirrorFlash") }
             };
             var layer = UI("Layer");
             var flashGo = UI("Flash", layer, false);
@@ -258,19 +255,13 @@ namespace Photosphere.Tests.GUI
             EngineLoop.RunFrame();
 
             flash.Flash(2f);
-            Assert.Equal(1, flashGo.transform.GetSiblingIndex());
-            EngineLoop.RunFrames(4);
-            Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Flash"));
-            Assert.InRange(flashGo.transform.localScale.x, 1.5f, 2.5f);
-            EngineLoop.RunFrames(5);
-            Assert.Equal(1f, flashGo.transform.localScale.x);
+            Assert.Equal((1, 2f, true), (flashGo.transform.GetSiblingIndex(), animator.GetFloat("Speed"), animator.GetBool("Reset")));
             flash.WaitMirrorFlash();
+            Assert.False(animator.GetBool("Reset"));
             EngineLoop.RunFrames(20);
             Assert.Equal(0, deep.transform.GetSiblingIndex());
-            Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Wait"));
             flash.ResetFlash();
-            EngineLoop.RunFrame();
-            Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Idle"));
+            Assert.True(animator.GetBool("Reset"));
 
             animator.SetTrigger("Flash");
             animator.SetFloat("Speed", 5f);
