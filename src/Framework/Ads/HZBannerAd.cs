@@ -49,7 +49,7 @@ namespace DorreMex.Framework.Ads
             {
                 if (adState == "loaded")
                 {
-                    // A Heyzap banner appears when it loads while shown
+                    // A Heyzap banner appears when it loads while shown.
                     if (m_Shown) OnShow();
                     OnLoadSuccess();
                 }

@@ -40,10 +40,10 @@ public class ScreenshotTests
     {
         ScreenshotRegion Region(RenderMode mode)
         {
-            var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
-            canvas.GetComponent<Canvas>().renderMode = mode;
-            canvas.GetComponent<Canvas>().worldCamera = new GameObject("Camera").AddComponent<Camera>();
-            canvas.GetComponent<Canvas>().worldCamera.orthographicSize = 15f;
+            var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).GetComponent<Canvas>();
+            canvas.renderMode = mode;
+            canvas.worldCamera = new GameObject("Camera").AddComponent<Camera>();
+            canvas.worldCamera.orthographicSize = 15f;
             var area = new GameObject("Region", typeof(RectTransform));
             area.transform.SetParent(canvas.transform, false);
             ((RectTransform)area.transform).sizeDelta = new Vector2(200f, 100f);
