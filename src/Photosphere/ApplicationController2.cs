@@ -61,7 +61,7 @@ namespace DorreMex.Photosphere
             }
 
             m_LoadingScreen.Initialize(c_StartLoadingDuration, ShowLibrary, true);
-            // An empty batch never completes, so an empty library loads nothing.
+            // An empty library has no thumbnails to load.
             if (pictures.Length == 0)
             {
                 m_LoadingScreen.SetManualProgress(1f);

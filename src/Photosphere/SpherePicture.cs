@@ -9,8 +9,8 @@ using DorreMex.Framework.Math;
 namespace DorreMex.Photosphere
 {
     /// <summary>
-    /// Persisted with its name, guid and folder; textures, loader and database references are
-    /// runtime-only and rebuilt on deserialization.
+    /// Persisted with its name, guid, folder and scaling factor; textures, loader and database
+    /// references are runtime-only and rebuilt on deserialization.
     /// </summary>
     [Serializable]
     public class SpherePicture
@@ -41,7 +41,6 @@ namespace DorreMex.Photosphere
         [NonSerialized]
         private Texture2D m_Image;
 
-        [NonSerialized]
         private float m_ScalingFactor;
 
         // Manager references
@@ -132,6 +131,11 @@ namespace DorreMex.Photosphere
         private void SetImage(Texture2D image)
         {
             m_TemporaryPath = null;
+            // A second load started before the first finished replaces the first texture.
+            if (m_Image != null)
+            {
+                GameObject.Destroy(m_Image);
+            }
             m_Image = image;
             if (m_LoadCompleteCallback != null)
             {

@@ -115,6 +115,7 @@ namespace DorreMex.Photosphere
                 // decoded image.
                 Texture2D texture2D = new Texture2D(2, 2, TextureFormat.RGB24, false);
                 m_Request.LoadImageIntoTexture(texture2D);
+                m_Request.Dispose();
                 texture2D.Apply(false, m_MakeNoLongerReadable);
                 if(m_ResultCallback != null)
                 {
@@ -179,12 +180,12 @@ namespace DorreMex.Photosphere
                         request.LoadImageIntoTexture(texture2D);
                         texture2D.Apply(false, m_MakeNoLongerReadable);
                         m_Result[i] = texture2D;
+                        request.Dispose();
                         m_Requests[i] = null;
                     }
                 }
-                // An empty paths array divides 0 by 0, giving NaN, so the request would never be
-                // done.
-                totalRequestProgress /= m_ImageCount;
+                // An empty paths array has nothing to load and is done at once.
+                totalRequestProgress = m_ImageCount == 0 ? 1 : totalRequestProgress / m_ImageCount;
                 m_LastKnownProgress = totalRequestProgress;
                 if (m_ProgressFunction != null)
                 {

@@ -333,6 +333,7 @@ namespace Photosphere.Tests.App
             string screen = app.Restart();
             Assert.Equal(new[] { "alpha", "beta" }, Titles(screen));
             Assert.Equal(2, Lines(screen).Count(l => l == "Thumbnail: picture 512x256"));
+            Assert.All(PictureDatabase.Instance.GetPictures(), p => Assert.Equal(1f, p.GetScalingFactor()));
             screen = app.Do("click beta");
             Assert.Contains("viewer: sphere shows 128x64 picture", screen);
             Assert.Contains("NameField: \"beta\"", screen);
