@@ -96,15 +96,19 @@ namespace DorreMex.Framework.Audio
 
                 m_MusicSources = new List<AudioSource>();
                 // Each default clip gets its own looping source; PlayMusic and StopMusic only ever
-                // use the first, so with no default music they throw.
+                // use the first, so with no default music one silent source is made for them.
                 if (m_DefaultMusics.Count > 0)
                 {
                     for (int i = 0; i < m_DefaultMusics.Count; i++)
                     {
                         AudioSource source = CreateAudioSource(this.gameObject, AudioType.Music);
-                        PlaySound(source, m_DefaultMusics[i], 1.0f, false);
+                        PlaySound(source, m_DefaultMusics[i], m_Volumes[AudioType.Music], false);
                         m_MusicSources.Add(source);
                     }
+                }
+                else
+                {
+                    m_MusicSources.Add(CreateAudioSource(this.gameObject, AudioType.Music));
                 }
                 m_Inited = true;
             }
@@ -170,9 +174,8 @@ namespace DorreMex.Framework.Audio
 
         public void ToggleMusic(bool enabled, bool save)
         {
-            // Sets the music category to 1 rather than restoring m_MusicVolume, so the inspector
-            // music volume is lost after a toggle.
-            SetVolume(AudioType.Music, enabled ? 1 : 0);
+            // Enabling restores the inspector music volume.
+            SetVolume(AudioType.Music, enabled ? m_MusicVolume : 0);
             if (save)
             {
                 m_MusicEnabled.SetValue(enabled);
@@ -245,7 +248,6 @@ namespace DorreMex.Framework.Audio
             source.volume = m_GlobalVolume * volume;
             if (oneShot)
             {
-                source.loop = false;
                 // PlayOneShot leaves source.clip alone, so a looping clip already on that source
                 // keeps playing alongside.
                 source.PlayOneShot(clip);

@@ -15,13 +15,14 @@ namespace Photosphere.Tests.Services
         private readonly AudioClip m_Boom = new AudioClip { name = "boom" };
         private readonly AudioClip m_Theme = new AudioClip { name = "theme" };
 
-        private SoundManager Manager()
+        private SoundManager Manager(int fxSources = 2, bool music = true)
         {
             var go = new GameObject("Sound");
             go.SetActive(false);
             SoundManager sound = go.AddComponent<SoundManager>();
-            sound.m_AmbientFXSources = 2;
-            sound.m_DefaultMusics = new List<AudioClip> { m_Theme };
+            sound.m_AmbientFXSources = fxSources;
+            sound.m_DefaultMusics = music ? new List<AudioClip> { m_Theme } : new List<AudioClip>();
+            sound.m_MusicVolume = 0.5f;
             go.SetActive(true);
             return sound;
         }
@@ -39,18 +40,29 @@ namespace Photosphere.Tests.Services
             Assert.Equal(3, fx.Sum(s => s.oneShots.Count));
             Assert.True(music.isPlaying && music.loop);
             Assert.Same(m_Theme, music.clip);
+            Assert.Equal(0.5f, music.volume);
 
             sound.LoadSoundProfile(out bool musicOn, out bool fxOn);
             Assert.True(musicOn && fxOn);
+            Assert.Equal(0.5f, music.volume);
             sound.ToggleMusic(false);
             sound.SetGlobalVolume(0.5f);
             Assert.Equal(0f, music.volume);
             Assert.All(fx, s => Assert.Equal(0.5f, s.volume));
 
+            sound.ToggleMusic(true, false);
+            Assert.Equal(0.25f, music.volume);
+
             EngineLoop.Reset();
-            Manager().LoadSoundProfile(out musicOn, out fxOn);
+            sound = Manager(1, false);
+            sound.LoadSoundProfile(out musicOn, out fxOn);
             Assert.False(musicOn);
             Assert.True(fxOn);
+            sound.PlayLoopFX(m_Theme);
+            sound.PlayOneShotFX(m_Boom);
+            Assert.True(sound.GetAudioSources(SoundManager.AudioType.AmbientFX).Single().loop);
+            sound.PlayMusic(m_Theme);
+            sound.StopMusic();
         }
 
         [Fact]
@@ -85,15 +97,16 @@ namespace Photosphere.Tests.Services
             sound.m_InitialSourceCount = 1;
             sound.m_DefaultMusic = m_Theme;
             go.SetActive(true);
-            var clip = new ExtendedAudioClip { m_Clip = m_Boom, m_UseDedicatedSource = true, m_PitchMethod = ExtendedAudioClip.PitchMethod.Ascending, m_StepPitch = 0.25f };
+            var clip = new ExtendedAudioClip { m_Clip = m_Boom, m_UseDedicatedSource = true, m_Volume = 0.8f, m_PitchMethod = ExtendedAudioClip.PitchMethod.Ascending, m_BasePitch = 1f, m_StepPitch = 0.25f };
 
             clip.PlaySound();
             clip.PlaySound();
+            Assert.Equal(0.8f, go.GetComponent<AudioSource>().volume);
             sound.SetVolume(NewSoundManager.AudioType.FX, 0.5f);
             sound.PauseMusic();
 
             AudioSource[] sources = go.GetComponents<AudioSource>();
-            Assert.Equal(0.5f, sources[0].pitch);
+            Assert.Equal(1.5f, sources[0].pitch);
             Assert.Equal(2, sources[0].oneShots.Count);
             Assert.Equal(0.5f, sources[0].volume);
             Assert.Same(m_Theme, sources[2].clip);

@@ -4,7 +4,8 @@ namespace DorreMex.Framework.Audio.New
 {
     /// <summary>
     /// Serializable, so the inspector fills the public fields; the constructor runs before they are
-    /// set, so ResetPitch there reads the default 0.
+    /// set, so ResetPitch there reads the default 0 and the ascending pitch is raised to
+    /// m_BasePitch on the first play.
     /// </summary>
     [System.Serializable]
     public class ExtendedAudioClip
@@ -46,9 +47,9 @@ namespace DorreMex.Framework.Audio.New
                     m_Pitch = UnityEngine.Random.Range(m_BasePitch, m_MaxPitch);
                     break;
                 case PitchMethod.Ascending:
-                    // Grows with every play until ResetPitch; starting from a 0 pitch after
-                    // construction, the first play gives m_StepPitch.
-                    m_Pitch += m_StepPitch;
+                    // Grows with every play until ResetPitch; the first play gives m_BasePitch +
+                    // m_StepPitch.
+                    m_Pitch = Mathf.Max(m_Pitch, m_BasePitch) + m_StepPitch;
                     break;
                 // Classic always forces pitch 1 and ignores m_BasePitch.
                 case PitchMethod.Classic:
@@ -66,10 +67,10 @@ namespace DorreMex.Framework.Audio.New
                     m_Source = sm.GetFreeFXSource();
 
                 m_Source.pitch = this.m_Pitch;
-                m_Source.volume = this.m_Volume;
-                // PlayOneShotFX resets the source volume to the global FX volume, overriding
-                // m_Volume set just above.
+                // PlayOneShotFX sets the source volume to the global FX volume, which m_Volume
+                // then scales.
                 sm.PlayOneShotFX(m_Clip, m_Source);
+                m_Source.volume *= this.m_Volume;
             }
             else
             {
