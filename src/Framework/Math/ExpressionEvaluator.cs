@@ -223,14 +223,18 @@ namespace DorreMex.Framework.Math
                     if (inString)
                     {
                         inString = false;
-                        // String tokens hold no characters, since nothing ever adds to string4me,
-                        // and the evaluator ignores them.
+                        // The evaluator ignores string tokens.
                         res.Add(new ExpressionToken(ExpressionTokenType.String, string4me));
+                        string4me = string.Empty;
                     }
                     else
                     {
                         inString = true;
                     }
+                }
+                else if (inString)
+                {
+                    string4me += c;
                 }
                 else if (c == '{')
                 {

@@ -24,6 +24,7 @@ public class ExpressionEvaluatorTests
         Assert.Equal(20f, ExpressionEvaluator.Evaluate("(2+3)*4"));
         Assert.Equal(2.5f, ExpressionEvaluator.Evaluate(" 10 / 4 "));
         Assert.Equal(3f, ExpressionEvaluator.Evaluate("1.5*{0}", 2f));
+        Assert.Equal(7f, ExpressionEvaluator.Evaluate("2*3\"cm\"+1"));
     }
 
     [Fact]
