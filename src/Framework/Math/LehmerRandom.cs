@@ -77,9 +77,10 @@ namespace DorreMex.Framework.Math
 
         #region UserProperties
         /// <summary>
-        /// Gets a psuedo-uniform [0,1] distributed random value + updates tracker value accordingly
+        /// Gets a psuedo-uniform [0,1) distributed random value + updates tracker value accordingly
+        /// Takes the top 24 bits, which a float holds exactly, so the value never rounds up to 1
         /// </summary>
-        public float Value { get { m_Current = GetRandomUInt(); return (float)m_Current / uint.MaxValue; } }
+        public float Value { get { m_Current = GetRandomUInt(); return (m_Current >> 8) / 16777216f; } }
         /// <summary>
         /// Gets seed value of this tracker
         /// </summary>
@@ -126,8 +127,8 @@ namespace DorreMex.Framework.Math
         /// <returns></returns>
         private uint GetRandomUInt()
         {
-            // The multiply wraps at 32 bits before the modulo is taken.
-            return (m_Current * c_RNG_NP1) % c_RNG_NP2;
+            // The multiply is done in 64 bits so that it does not wrap before the modulo is taken.
+            return (uint)((ulong)m_Current * c_RNG_NP1 % c_RNG_NP2);
         }
 
         /// <summary>

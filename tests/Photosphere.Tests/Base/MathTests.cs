@@ -178,6 +178,7 @@ public class RandomnessTests
         var seen = new HashSet<int>();
         for (int i = 0; i < 200; i++) { seen.Add(r.Range(3, 7)); }
         Assert.Equal(new[] { 3, 4, 5, 6 }, seen.OrderBy(x => x));
+        Assert.Equal(9, new LehmerRandom(2478990611).Range(0, 10));
     }
 
     [Fact]
