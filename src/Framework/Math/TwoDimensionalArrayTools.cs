@@ -139,6 +139,8 @@ namespace DorreMex.Framework.Math
 			}
 
 			norm = Mathf.Sqrt(norm);
+			// A zero matrix stays zero rather than becoming NaN.
+			if (norm == 0) { norm = 1; }
 
 			for (int x = 0; x < w; x++)
 			{
