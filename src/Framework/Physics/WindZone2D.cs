@@ -10,15 +10,16 @@ namespace DorreMex.Framework.Physics
         [SerializeField] private float m_Strength;
 
         /// <summary>
-        /// Every overlapping collider must have a Rigidbody2D, or GetComponent returns null and
-        /// AddForce throws.
+        /// Pushes the body that the overlapping collider is attached to, on its own object or a
+        /// parent; a collider with no body is static and is left alone.
         /// </summary>
         private void OnTriggerStay2D(Collider2D other)
         {
             // Pushes along Vector2.right rotated by m_Angle, scaled by m_Strength, on each physics
             // step while overlapping.
-            other.GetComponent<Rigidbody2D>()
-                .AddForce(SpatialMath.Rotate(Vector2.right, m_Angle) * m_Strength);
+            Rigidbody2D body = other.GetComponentInParent<Rigidbody2D>();
+            if (body != null)
+                body.AddForce(SpatialMath.Rotate(Vector2.right, m_Angle) * m_Strength);
         }
     }
 }

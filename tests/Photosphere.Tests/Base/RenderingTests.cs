@@ -129,15 +129,18 @@ public class SpriteAndPhysicsTests
 
         wind.SendMessage("OnTriggerStay2D", collider);
         wind.SendMessage("OnTriggerStay2D", collider);
-        Assert.True((rb.totalForce - new Vector2(0f, 4f)).magnitude < 1e-5f, rb.totalForce.ToString());
+        var stem = new GameObject("Stem");
+        stem.transform.SetParent(body.transform);
+        wind.SendMessage("OnTriggerStay2D", stem.AddComponent<BoxCollider2D>());
+        Assert.True((rb.totalForce - new Vector2(0f, 6f)).magnitude < 1e-5f, rb.totalForce.ToString());
     }
 
     [Fact]
-    public void WindZone_FailsOnAColliderWithoutABody()
+    public void WindZone_LeavesAColliderWithoutABody()
     {
         WindZone2D wind = Scene.Place<WindZone2D>("Wind", w => Scene.SetField(w, "m_Strength", 1f));
         Collider2D wall = new GameObject("Wall").AddComponent<BoxCollider2D>();
         wind.SendMessage("OnTriggerStay2D", wall);
-        Assert.IsType<NullReferenceException>(Assert.Single(EngineLoop.Exceptions));
+        Assert.Empty(EngineLoop.Exceptions);
     }
 }
