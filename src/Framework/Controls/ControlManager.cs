@@ -185,10 +185,10 @@ namespace DorreMex.Framework.Controls
             {
                 return;
             }
-            // foreach throws if a handler adds or removes a controllable during the call.
-            foreach (IControllable controllable in m_Controllables)
+            // Index loop because a handler may add or remove a controllable during the call.
+            for (int i = 0; i < m_Controllables.Count; i++)
             {
-                controllable.NotifyAttitudeChanged(orientation, timeStamp);
+                m_Controllables[i].NotifyAttitudeChanged(orientation, timeStamp);
             }
         }
 
