@@ -38,9 +38,11 @@ namespace DorreMex.Framework.GUITools
             
             foreach( Dropdown d in m_RootObjectToReset.GetComponentsInChildren<Dropdown>(true))
             {
-                // A dropdown added under the root after Awake has no recorded value, and this
-                // lookup throws.
-                ResetDropdown(d, m_DropdownValues[d]);
+                // A dropdown added under the root after Awake has no recorded value and goes back
+                // to 0.
+                int value;
+                m_DropdownValues.TryGetValue(d, out value);
+                ResetDropdown(d, value);
             }
             
             // These are InputFields too, so the first pass already emptied them. This pass then

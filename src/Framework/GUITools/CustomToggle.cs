@@ -17,6 +17,7 @@ namespace DorreMex.Framework.GUITools
         //_____________________________________________________
         protected override void Awake()
         {
+            base.Awake();
             // TargetObject mirrors isOn from the start and on every change.
             TargetObject.SetActive(isOn);
             onValueChanged.AddListener(EnableObject);

@@ -79,6 +79,8 @@ namespace DorreMex.Framework.GUITools
         {
             m_Clock = 0f;
             m_ToggleOnInProgress = true;
+            // A fade still running the other way is dropped, so this one sets the end state.
+            m_ToggleOffInProgress = false;
             
             if (m_FadeDuration == 0f)
             {
@@ -92,6 +94,7 @@ namespace DorreMex.Framework.GUITools
         {
             m_Clock = m_FadeDuration;
             m_ToggleOffInProgress = true;
+            m_ToggleOnInProgress = false;
             
             if (m_FadeDuration == 0f)
             {

@@ -90,9 +90,9 @@ namespace DorreMex.Framework.GUITools
                 value = "0";
             }
             
-            // float.Parse uses the current culture and throws on non-numeric text. With Format
-            // "{0:N2}" and separator " ", 1234.5 shows as "1 234,50".
-            text = string.Format(infos, Format, float.Parse(value));
+            // The raw value is read with a decimal point whatever the device culture; non-numeric
+            // text throws. With Format "{0:N2}" and separator " ", 1234.5 shows as "1 234,50".
+            text = string.Format(infos, Format, float.Parse(value, CultureInfo.InvariantCulture));
 
             if (triggerEvent)
             {
@@ -106,7 +106,7 @@ namespace DorreMex.Framework.GUITools
         public float GetFloatValue(string dummy)
         {
             // The argument is ignored. An empty or non-numeric Value makes float.Parse throw.
-            return float.Parse(Value);
+            return float.Parse(Value, CultureInfo.InvariantCulture);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Events;
 using DorreMex.Framework.Extensions;
@@ -19,15 +20,16 @@ namespace DorreMex.Framework.GUITools
 
             for (int i = 0; i < m_Variables.Count; i++)
             {
-                // Empty fields count as 0, so the formula can run before every field is filled.
-                if (m_Variables[i].Value == string.Empty)
+                // Empty fields count as 0, so the formula can run before every field is filled. A
+                // null entry, which AddListener skips, counts as 0 too.
+                if (m_Variables[i] == null || m_Variables[i].Value == string.Empty)
                 {
                     values[i] = 0.0f;
                 }
                 else
                 {
-                    // Parsed with the current culture, so non-numeric text throws.
-                    values[i] = float.Parse(m_Variables[i].Value);
+                    // Parsed with a decimal point, as the field keeps it; non-numeric text throws.
+                    values[i] = float.Parse(m_Variables[i].Value, CultureInfo.InvariantCulture);
                 }
             }
             

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -30,7 +31,7 @@ namespace DorreMex.Framework.GUITools
         {
             // Passing true raises this field's own onEndEdit, so formulas using this field as a
             // variable recompute in turn.
-            UpdateValue(m_Formula.EvaluateFormula().ToString(), true);
+            UpdateValue(m_Formula.EvaluateFormula().ToString(CultureInfo.InvariantCulture), true);
         }
     }
 }

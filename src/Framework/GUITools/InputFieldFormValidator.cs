@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Events;
@@ -60,18 +61,20 @@ namespace DorreMex.Framework.GUITools
         {
             var value = m_InputField.text;
 
-            // The value is computed first so the comparisons below can use it. float.Parse throws
-            // on empty or non-numeric text.
+            // The value is computed first so the comparisons below can use it. Empty or
+            // non-numeric text is invalid.
             switch ( m_ValueComputationMethodType )
             {
                 case ValidationValueComputationMethod.Numeral:
-                    m_NumeralValue    = float.Parse( value );
+                    if ( !float.TryParse( value, out m_NumeralValue ) )
+                        return false;
                     m_NumeralValueSet = true;
                     break;
 
                 case ValidationValueComputationMethod.FormattedFieldNumeral:
-                    // The cast throws unless the InputField is actually a FormattedInputField.
-                    m_NumeralValue    = float.Parse( ( (FormattedInputField)m_InputField ).Value );
+                    // The cast throws unless the InputField is actually a FormattedInputField,
+                    // whose raw Value is written with a decimal point.
+                    m_NumeralValue    = float.Parse( ( (FormattedInputField)m_InputField ).Value, CultureInfo.InvariantCulture );
                     m_NumeralValueSet = true;
                     break;
 

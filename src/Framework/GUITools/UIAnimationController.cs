@@ -142,11 +142,12 @@ namespace DorreMex.Framework.GUITools
 		{
 			if( m_ExclusiveObjectGroup != null )
 			{
-				// Destroy takes effect at the end of the frame, so the field still compares
-				// non-null until then.
+				// Destroy takes effect at the end of the frame, so the field is cleared here for an
+				// animation ending before then. Input stays blocked while animations run.
 				m_ExclusiveObjectGroup.GetComponent< UnityEngine.UI.Button >().onClick.RemoveListener( FireExclusiveEvent );
-				m_CanvasGroup.interactable = true;
+				m_CanvasGroup.interactable = m_CurrentAnimations.Count == 0;
 				Destroy( m_ExclusiveObjectGroup );
+				m_ExclusiveObjectGroup = null;
 			}
 			else
 			{
@@ -319,10 +320,10 @@ namespace DorreMex.Framework.GUITools
 		{
 			//Reenable when re-back from exclusive!
 			m_CanvasGroup.interactable = m_ExclusiveObjectGroup == null;
-			if( m_EventQueue.Count > 0 )
+			while( m_EventQueue.Count > 0 && m_CurrentAnimations.Count == 0 )
 			{
-				// One queued event is handled per drain. If it has no registered animations,
-				// nothing starts, and the rest of the queue waits for a later animation to end.
+				// Queued events are handled until one starts an animation; the rest wait for it to
+				// end. One with no registered animations starts nothing, so the next goes on.
 				TriggerEvent( m_EventQueue.Dequeue() );
 			}
 		}
@@ -358,6 +359,11 @@ namespace DorreMex.Framework.GUITools
 				{
 					m_EventQueue.Enqueue( e );
 				}
+			}
+			// A first part that started nothing lets the queued parts go on at once.
+			if( m_CurrentAnimations.Count == 0 )
+			{
+				OnAnimationQueueEmpty();
 			}
 		}
 

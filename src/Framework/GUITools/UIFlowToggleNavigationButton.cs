@@ -65,6 +65,15 @@ namespace DorreMex.Framework.GUITools
             }
         }
 
+        private void OnDestroy()
+        {
+            // A screen that outlives this button stops notifying it.
+            if (m_ScreenToShow != null)
+            {
+                m_ScreenToShow.RemoveListener(this);
+            }
+        }
+
         public void OnScreenShown(UIFlowScreen screen)
         {
             m_IsOn = true;

@@ -163,11 +163,9 @@ namespace DorreMex.Framework.GUITools
         {
             m_Clock = 0;
             m_PeriodCount = 0;
-            // A first step of phase times period seconds runs with the clock at zero; the values
-            // captured below are read after it.
-            UpdateAnimation(m_CurvePhase * m_CurvePeriod);
 
-            // These captured values are what OnDisable writes back.
+            // These captured values are what OnDisable writes back. They are read before the
+            // first step below, so the phase offset is not kept in them.
             switch (m_AnimationType)
             {
                 case AnimationType.RotationVelocity:
@@ -185,6 +183,9 @@ namespace DorreMex.Framework.GUITools
                 default:
                     break;
             }
+
+            // A first step of phase times period seconds runs with the clock at zero.
+            UpdateAnimation(m_CurvePhase * m_CurvePeriod);
         }
 
         private void OnDisable()

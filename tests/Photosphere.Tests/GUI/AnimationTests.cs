@@ -78,6 +78,7 @@ namespace Photosphere.Tests.GUI
             ctl.m_AnimationsData.Add(Data("ShowShop", "ShowShop", Step(Type.FromRight, shop, 0.5f)));
             ctl.m_AnimationsData.Add(Data("HideShop", "HideShop", Step(Type.ToRight, shop, 0.5f)));
             ctl.m_AnimationsData.Add(Data("ShowMain", "ShowMain", Step(Type.ScaleUp, main, 0.2f), fill, Step(Type.Show, badge, 0.1f, true)));
+            ctl.m_AnimationsData.Add(Data("Blink", "Blink", Step(Type.Show, badge, 0f)));
             m_Canvas.SetActive(true);
             EngineLoop.RunFrame();
 
@@ -103,6 +104,18 @@ namespace Photosphere.Tests.GUI
             Assert.False(m_Group.interactable);
             EngineLoop.RunFrames(10);
             Assert.Equal(1f, bar.fillAmount);
+            Assert.True(m_Group.interactable);
+
+            // Parts with nothing registered let the queue go on.
+            ctl.FireEvent("HideMain;Nothing;ShowShop");
+            EngineLoop.RunFrames(16);
+            Assert.Equal(Vector3.zero, shop.transform.position);
+            // An exclusive button released in the frame the last animation ends gives input back.
+            var only = UI("Only", m_Canvas).AddComponent<Button>();
+            ctl.SetObjectAsExclusive(only.gameObject);
+            ctl.FireEvent("Blink");
+            ctl.ReleaseExclusiveObject();
+            EngineLoop.RunFrame();
             Assert.True(m_Group.interactable);
 
             var single = UI("Single", m_Canvas).AddComponent<UISingleAnimationComponent>();
@@ -185,6 +198,9 @@ namespace Photosphere.Tests.GUI
             EngineLoop.RunFrames(17);
             Assert.Equal(4f, move.transform.position.y, 2);
             foreach (var l in new[] { scale, spin, move }) l.enabled = false;
+            Assert.Equal((Vector3.one, 0f, 0f), (scale.transform.localScale, spin.transform.eulerAngles.z, move.transform.position.y));
+            // A phase steps each loop ahead when it is enabled; disabling still restores the start.
+            foreach (var l in new[] { scale, spin, move }) { l.m_CurvePhase = 0.25f; l.enabled = true; l.enabled = false; }
             Assert.Equal((Vector3.one, 0f, 0f), (scale.transform.localScale, spin.transform.eulerAngles.z, move.transform.position.y));
         }
     }

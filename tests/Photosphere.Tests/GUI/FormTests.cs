@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using DorreMex.Framework.GUITools;
 using UnityEngine;
 using UnityEngine.UI;
@@ -83,6 +84,7 @@ namespace Photosphere.Tests.GUI
             var cases = new (V type, M method, string value, string text, bool valid)[]
             {
                 (V.NotEmpty, 0, "", "", false),
+                (V.NotEmpty, M.Numeral, "", "", false),
                 (V.Email, 0, "", "a.b@c.io", true),
                 (V.Email, 0, "", "a@b", false),
                 (V.Email, 0, "", "a b@c.io", false),
@@ -128,11 +130,11 @@ namespace Photosphere.Tests.GUI
             Assert.Equal("1500", money.GetComponent<InputField>().text);
             Assert.True(formatted.IsValid());
 
-            // Error paths: a number that is no number, and a formatted read on a plain field.
+            // A number that is no number is invalid; a formatted read on a plain field throws.
             var numeral = Validator<InputFieldFormValidator>(form, "N", "", x => x.m_ValidationValue = "1");
             numeral.m_ValueComputationMethodType = M.Numeral;
-            numeral.GetComponent<InputField>().text = "twelve";
-            Assert.Throws<FormatException>(() => numeral.IsValid());
+            numeral.GetComponent<InputField>().Type("twelve");
+            Assert.False(numeral.IsValid());
             numeral.m_ValueComputationMethodType = M.FormattedFieldNumeral;
             Assert.Throws<InvalidCastException>(() => numeral.IsValid());
             NoExceptions();
@@ -186,6 +188,15 @@ namespace Photosphere.Tests.GUI
             f.ClearOnClick = true;
             f.Type("");
             Assert.Equal(("0,00", ""), (f.text, f.Value));
+            CultureInfo before = CultureInfo.CurrentCulture;
+            try
+            {
+                // A comma device culture still reads the typed point as the decimal point.
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                f.Type("12.5");
+                Assert.Equal(("12,50", 12.5f), (f.text, f.GetFloatValue(null)));
+            }
+            finally { CultureInfo.CurrentCulture = before; }
         }
 
         [Fact]
@@ -214,10 +225,16 @@ namespace Photosphere.Tests.GUI
             EngineLoop.RunFrame();
             Assert.Contains(Debug.messages, m => m.Key == LogType.Error && m.Value.Contains("Variable #0 on formula input field /Form/Broken is null"));
 
-            price.Type("2.5");
-            Assert.Equal(("0", "0"), (total.Value, taxed.Value));
-            count.Type("4");
-            Assert.Equal(("10", "11"), (total.Value, taxed.Value));
+            CultureInfo before = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                price.Type("2.5");
+                Assert.Equal(("0", "0"), (total.Value, taxed.Value));
+                count.Type("3");
+                Assert.Equal(("7.5", "8.25"), (total.Value, taxed.Value));
+            }
+            finally { CultureInfo.CurrentCulture = before; }
             NoExceptions();
         }
     }

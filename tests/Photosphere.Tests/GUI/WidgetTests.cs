@@ -170,6 +170,11 @@ namespace Photosphere.Tests.GUI
             Assert.Equal(new[] { false, true, false }, tabs.ConvertAll(t => t.isOn));
             Assert.Equal(new[] { 0f, 1f, 0f }, tabs.ConvertAll(t => Mathf.Round(t.m_TargetGraphics[0].color.r)));
             Assert.Equal(new[] { 1 }, clicks);
+            // Switched off and back on within one fade, a tab still ends with the on look.
+            tabs[0].isOn = true;
+            tabs[1].isOn = true;
+            EngineLoop.RunFrames(16);
+            Assert.Equal(new[] { 0f, 1f, 0f }, tabs.ConvertAll(t => Mathf.Round(t.m_TargetGraphics[0].color.r)));
             tabs[1].isOn = false;
             Assert.True(tabs[1].isOn);
 
