@@ -39,7 +39,11 @@ namespace DorreMex.Framework.Rendering
             var sprites = GetComponentsInChildren<SpriteRenderer>();
             foreach (SpriteRenderer sr in sprites)
             {
-                // A SpriteRenderer with no sprite makes sr.sprite null and this throws.
+                // A SpriteRenderer with no sprite has nothing to replace.
+                if (sr.sprite == null)
+                {
+                    continue;
+                }
                 string current = sr.sprite.name;
                 if (m_SpriteDictionary.ContainsKey(current))
                 {

@@ -94,9 +94,9 @@ namespace DorreMex.Framework.Rendering
             // afterwards.
             RenderTexture.active = renderTexture;
             Texture2D image = new Texture2D(x, y, TextureFormat.RGB24, false);
-            // Apply is not called, so the pixels are not uploaded to the GPU copy until the caller
-            // does it.
+            // Apply uploads the read pixels to the GPU copy, as the screen method does.
             image.ReadPixels(new Rect(0, 0, x, y), 0, 0);
+            image.Apply();
 
             for (int index = 0; index < cameras.Length; index++)
             {
@@ -107,8 +107,9 @@ namespace DorreMex.Framework.Rendering
             }
 
             RenderTexture.active = activeRenderTexture;
-            // Release frees GPU memory, but the RenderTexture object itself is not destroyed.
+            // Release frees GPU memory; the RenderTexture object itself is destroyed too.
             renderTexture.Release();
+            UnityEngine.Object.Destroy(renderTexture);
             
             return image;
         }

@@ -29,20 +29,14 @@ namespace DorreMex.Framework.Rendering
                 rt.GetWorldCorners(corners);
                 
                 Canvas canvas = GetComponentInParent<Canvas>();
-                // Maps camera-space world corners to pixels with orthographic size; in Overlay
-                // mode the world corners are already in pixels.
+                // Maps the world corners to pixels through the canvas camera, with its position and
+                // projection; in Overlay mode the world corners are already in pixels.
                 if (canvas.renderMode == RenderMode.ScreenSpaceCamera)
                 {
                     Camera cam = canvas.worldCamera;
-                    float actualWidth = cam.orthographicSize * cam.aspect;
-                    float actualHeight = cam.orthographicSize;
-
                     for (int i = 0; i < 4; i++)
                     {
-                        // Example: x=0 with a half-width of 5 on a 1080-wide screen gives
-                        // (0+5)/10*1080 = 540, the screen centre.
-                        corners[i].x = (corners[i].x + actualWidth) / (2 * actualWidth) * Screen.width;
-                        corners[i].y = (corners[i].y + actualHeight) / (2 * actualHeight) * Screen.height;
+                        corners[i] = cam.WorldToScreenPoint(corners[i]);
                     }
                 }
                 

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using DorreMex.Framework.Math;
 using DorreMex.Framework.Physics;
 using DorreMex.Framework.PatternsAndStructures;
@@ -38,12 +39,13 @@ public class ScreenshotTests
     [Fact]
     public void ScreenshotRegion_CoversItsRectOnScreenAndKeepsItsTexture()
     {
-        ScreenshotRegion Region(RenderMode mode)
+        ScreenshotRegion Region(RenderMode mode, Vector3 cameraAt = default)
         {
             var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).GetComponent<Canvas>();
             canvas.renderMode = mode;
             canvas.worldCamera = new GameObject("Camera").AddComponent<Camera>();
             canvas.worldCamera.orthographicSize = 15f;
+            canvas.worldCamera.transform.position = cameraAt;
             var area = new GameObject("Region", typeof(RectTransform));
             area.transform.SetParent(canvas.transform, false);
             ((RectTransform)area.transform).sizeDelta = new Vector2(200f, 100f);
@@ -52,6 +54,10 @@ public class ScreenshotTests
         // A camera canvas (orthographic size 15: a 64th of a world unit a pixel) maps back to the same pixels.
         Texture2D onCamera = Region(RenderMode.ScreenSpaceCamera).TakeScreenshot();
         Assert.Equal(new[] { 200, 100 }, new[] { onCamera.width, onCamera.height });
+        // So does one whose camera is away from the origin: the region stays centred on the screen.
+        ScreenshotRegion moved = Region(RenderMode.ScreenSpaceCamera, new Vector3(64f, -32f, -10f));
+        moved.TakeScreenshot();
+        Assert.Equal(new Rect(440, 910, 200, 100), typeof(ScreenshotRegion).GetField("m_ScreenshotRect", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(moved));
 
         ScreenshotRegion region = Region(RenderMode.ScreenSpaceOverlay);
         Texture2D shot = region.TakeScreenshot();
@@ -107,16 +113,21 @@ public class SpriteAndPhysicsTests
     }
 
     [Fact]
-    public void SpriteOverride_LogsAMissingDictionaryAndFailsOnAnEmptyRenderer()
+    public void SpriteOverride_LogsAMissingDictionaryAndSkipsAnEmptyRenderer()
     {
         AnimationSpriteSheetOverride bare = Scene.Place<AnimationSpriteSheetOverride>("Bare");
         EngineLoop.RunFrame();
         Assert.Equal("Object Bare has no sprite dictionary attached. Please build it in the editor", Debug.messages[Debug.messages.Count - 1].Value);
 
+        Sprite red = NamedSprite("walk_0_red");
         var sprites = SerializableDictionary<string, Sprite>.New<DorreMex.Framework.Rendering.StringSpriteDictionary>();
-        Child(Scene.Place<AnimationSpriteSheetOverride>("Hero", o => o.m_SpriteDictionary = sprites), null);
+        sprites.Add("walk_0", red);
+        AnimationSpriteSheetOverride hero = Scene.Place<AnimationSpriteSheetOverride>("Hero", o => o.m_SpriteDictionary = sprites);
+        Child(hero, null);
+        SpriteRenderer body = Child(hero, NamedSprite("walk_0"));
         EngineLoop.RunFrame();
-        Assert.IsType<NullReferenceException>(Assert.Single(EngineLoop.Exceptions));
+        Assert.Empty(EngineLoop.Exceptions);
+        Assert.Same(red, body.sprite);
     }
 
     [Fact]
