@@ -67,7 +67,7 @@ namespace DorreMex.Framework.NativeTools
                 // With no path callback the texture callback must be set, and the image is read
                 // through a file URL.
                 m_TextureRequest = new WWW("file:///" + path);
-                StartCoroutine(LoadGalleryImageIntoTexture(scalingFactor));
+                StartCoroutine(LoadGalleryImageIntoTexture(m_TextureRequest, scalingFactor));
             }
         }
 
@@ -101,13 +101,20 @@ namespace DorreMex.Framework.NativeTools
 
         
 
-        private IEnumerator LoadGalleryImageIntoTexture(float scalingFactor)
+        private IEnumerator LoadGalleryImageIntoTexture(WWW request, float scalingFactor)
         {
-            // Waits until the file read finishes before decoding into the texture.
-            yield return m_TextureRequest;
+            // Waits until the file read finishes before decoding into the texture. The request is
+            // this pick's own, so a later pick replacing m_TextureRequest does not change it.
+            yield return request;
+            // A file that could not be read is reported as an error, with no texture.
+            if (!string.IsNullOrEmpty(request.error))
+            {
+                m_GalleryTextureCallback(null, 1f, request.error);
+                yield break;
+            }
             // The 2x2 size is a placeholder; LoadImageIntoTexture resizes to the decoded image.
             Texture2D result = new Texture2D(2, 2, TextureFormat.RGB24, false);
-            m_TextureRequest.LoadImageIntoTexture(result);
+            request.LoadImageIntoTexture(result);
             result.Apply(false, false);
             m_GalleryTextureCallback(result, scalingFactor, string.Empty);
         }

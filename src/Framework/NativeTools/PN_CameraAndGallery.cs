@@ -1,3 +1,5 @@
+using System.Globalization;
+
 namespace DorreMex.Framework.NativeTools
 {
     public static class PN_CameraAndGallery
@@ -8,9 +10,9 @@ namespace DorreMex.Framework.NativeTools
             // wrongly.
             string[] raw = data.Split('*');
             path = raw[0];
-            // float.Parse follows the current culture, so a comma decimal separator changes how
-            // "0.5" parses.
-            scalingFactor = float.Parse(raw[1]);
+            // The plugin writes the scale with a decimal point, so it is read the same way
+            // whatever the device culture.
+            scalingFactor = float.Parse(raw[1], CultureInfo.InvariantCulture);
         }
     }
 }

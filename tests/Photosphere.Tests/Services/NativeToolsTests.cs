@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using DorreMex.Framework.NativeTools;
 using UnityEngine;
@@ -62,6 +63,16 @@ namespace Photosphere.Tests.Services
             Assert.Equal(1f, scale);
             Assert.Equal(8, texture.width);
             Assert.Equal(4, texture.height);
+
+            CultureInfo before = CultureInfo.CurrentCulture;
+            try
+            {
+                // The plugin writes the scale with a decimal point, whatever the device culture.
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                PN_CameraAndGallery.ExtractGalleryCallbackInfo("img.jpg*0.5", out picked, out scale);
+                Assert.Equal(("img.jpg", 0.5f), (picked, scale));
+            }
+            finally { CultureInfo.CurrentCulture = before; }
         }
 
         [Fact]
@@ -81,6 +92,10 @@ namespace Photosphere.Tests.Services
             Assert.Equal("null|", answers[0]);
             Assert.StartsWith("null|File not found", answers[1]);
             Assert.Equal("null|", answers[2]);
+            // A picked file that can't be read ends the texture request with the read error.
+            GameObject.Find(AndroidDevice.callbackObjectName).SendMessage("AP_GalleryCallback", Path.Combine(Application.persistentDataPath, "gone.png") + "*1");
+            EngineLoop.RunFrames(2);
+            Assert.Matches(@"^null\|.+", answers[3]);
         }
     }
 }
