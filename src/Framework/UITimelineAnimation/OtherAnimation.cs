@@ -47,8 +47,12 @@ namespace DorreMex.Framework.UITimelineAnimation
 
         protected override void Start()
         {
-            // Only the asset's name is passed, so the controller finds the animation by name.
-            SingletonMonoBehaviour<UTAController>.Instance.PlayAnimation(m_OtherAnimation.name);
+            // Only the asset's name is passed, so the controller finds the animation by name. A
+            // clip with no timeline has nothing to start.
+            if (m_OtherAnimation != null)
+            {
+                SingletonMonoBehaviour<UTAController>.Instance.PlayAnimation(m_OtherAnimation.name);
+            }
         }
 
         internal override void Progress(float progress)

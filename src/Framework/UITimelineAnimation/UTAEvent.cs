@@ -58,7 +58,11 @@ namespace DorreMex.Framework.UITimelineAnimation
 
         public void OnDestroy()
         {
-            m_Owner.GetComponent<UTADirector>().DeleteEvent(m_EventUUID);
+            // Before any graph was built the owner is unknown, so no director is told.
+            if (m_Owner != null)
+            {
+                m_Owner.GetComponent<UTADirector>().DeleteEvent(m_EventUUID);
+            }
         }
     }
 }

@@ -187,6 +187,8 @@ namespace Photosphere.Tests.Timeline
             TimelineClip other = track.CreateClip<OtherAnimation>();
             ((OtherAnimation)other.asset).m_OtherAnimation = hide;
             other.duration = 3;
+            // A clip with no timeline to chain just plays out its second.
+            chain.CreateTrack<UTAPlayableTrack>().CreateClip<OtherAnimation>();
 
             m_Controller.PlayAnimation("DisplayDeleteConfirmation");
             EngineLoop.RunFrames(9);
@@ -227,6 +229,8 @@ namespace Photosphere.Tests.Timeline
             Assert.Same(stored, director.GetEvent(first.m_EventUUID));
             Assert.NotEqual(first.m_EventUUID, copy.m_EventUUID);
             Assert.NotNull(director.GetEvent(copy.m_EventUUID));
+            // An event asset destroyed before any graph was built has nothing to remove.
+            ScriptableObject.CreateInstance<UTAEvent>().OnDestroy();
         }
     }
 }
