@@ -74,7 +74,8 @@ namespace DorreMex.Framework.GUITools
                 case ValidationValueComputationMethod.FormattedFieldNumeral:
                     // The cast throws unless the InputField is actually a FormattedInputField,
                     // whose raw Value is written with a decimal point.
-                    m_NumeralValue    = float.Parse( ( (FormattedInputField)m_InputField ).Value, CultureInfo.InvariantCulture );
+                    if ( !float.TryParse( ( (FormattedInputField)m_InputField ).Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out m_NumeralValue ) )
+                        return false;
                     m_NumeralValueSet = true;
                     break;
 

@@ -129,6 +129,8 @@ namespace Photosphere.Tests.GUI
             money.GetComponent<FormattedInputField>().UpdateValue("1500");
             Assert.Equal("1500", money.GetComponent<InputField>().text);
             Assert.True(formatted.IsValid());
+            money.GetComponent<InputField>().onEndEdit.Invoke("");
+            Assert.False(formatted.IsValid());
 
             // A number that is no number is invalid; a formatted read on a plain field throws.
             var numeral = Validator<InputFieldFormValidator>(form, "N", "", x => x.m_ValidationValue = "1");
