@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DorreMex.Framework.Ads;
 using DorreMex.Framework.NativeTools;
-using DorreMex.Framework.PatternsAndStructures;
 using DorreMex.Framework.UITimelineAnimation;
 using System.Collections.Generic;
 
@@ -49,7 +48,7 @@ namespace DorreMex.Photosphere
         private void OnDisable()
         {
             // Skipped during application shutdown when the controller may already be gone.
-            if(SingletonMonoBehaviour<ApplicationController2>.IsCreated())
+            if(ApplicationController2.IsCreated())
             { 
                 ClearFilter();
             }
@@ -151,7 +150,7 @@ namespace DorreMex.Photosphere
             m_PanoramaList.RemovePanorama(e);
 
             // Delete from database
-            SingletonMonoBehaviour<ApplicationController2>.Instance.DeletePicture(e.LinkedPicture);
+            ApplicationController2.Instance.DeletePicture(e.LinkedPicture);
 
             if (displayConfirmationCount > 0)
             {

@@ -116,22 +116,22 @@ namespace DorreMex.Photosphere
         void Update()
         {
          
-            UIPositionStorer uIPositionStorer = m_RotationHandledUIStorer.GetComponent<UIPositionStorer>();
+            UIPositionStorer positionStorer = m_RotationHandledUIStorer.GetComponent<UIPositionStorer>();
 
             //Fix to potential errors on Post rotation visuals
-            if (uIPositionStorer != null)
+            if (positionStorer != null)
             {
                 // The width and height comparison decides the orientation, so UpdateToRatio runs
                 // once per flip rather than every frame. A square screen counts as neither and
                 // changes nothing.
                 if (m_LastKnownOrientation == ScreenOrientation.Portrait && Screen.width > Screen.height)
                 {
-                    uIPositionStorer.UpdateToRatio();
+                    positionStorer.UpdateToRatio();
                     m_LastKnownOrientation = ScreenOrientation.LandscapeLeft;
                 }
                 else if (m_LastKnownOrientation == ScreenOrientation.LandscapeLeft && Screen.height > Screen.width)
                 {
-                    uIPositionStorer.UpdateToRatio();
+                    positionStorer.UpdateToRatio();
                     m_LastKnownOrientation = ScreenOrientation.Portrait;
                 }
             }           

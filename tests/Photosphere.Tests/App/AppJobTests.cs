@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Photosphere.Tests.App
 {
-    /// <summary>One test a job, P1 to P13: the app started by the host example, driven by the
+    /// <summary>One test a job: the app started by the host example, driven by the
     /// user's commands, checked by what it shows and what it keeps.</summary>
     [Collection("Engine")]
     public class AppJobTests
@@ -44,7 +44,7 @@ namespace Photosphere.Tests.App
         }
 
         [Fact]
-        public void P1_StartShowsTheLoadingScreenThenTheSavedLibraryWithTheRightAddButton()
+        public void StartShowsTheLoadingScreenThenTheSavedLibraryWithTheRightAddButton()
         {
             var app = new App();
             string screen = app.Host.Show();
@@ -63,7 +63,7 @@ namespace Photosphere.Tests.App
         }
 
         [Fact]
-        public void P2_AddFromTheGalleryWritesImageAndThumbnailSavesAndAddsARow()
+        public void AddFromTheGalleryWritesImageAndThumbnailSavesAndAddsARow()
         {
             var app = new App();
             string screen = app.Do("click AddButtonNoPanorama");
@@ -83,7 +83,7 @@ namespace Photosphere.Tests.App
         }
 
         [Fact]
-        public void P3_TappingARowOpensItsPictureInTheViewer()
+        public void TappingARowOpensItsPictureInTheViewer()
         {
             var app = new App();
             app.Add("alpha");
@@ -97,7 +97,7 @@ namespace Photosphere.Tests.App
         }
 
         [Fact]
-        public void P4_DragAndGyroscopeTurnTheCameraAndTheWidgetCyclesTheMethods()
+        public void DragAndGyroscopeTurnTheCameraAndTheWidgetCyclesTheMethods()
         {
             var app = new App();
             app.Add("alpha");
@@ -122,7 +122,7 @@ namespace Photosphere.Tests.App
         }
 
         [Fact]
-        public void P5_LongPressSelectsTapsAddAndRemoveAndCancelReturnsToTheList()
+        public void LongPressSelectsTapsAddAndRemoveAndCancelReturnsToTheList()
         {
             var app = new App();
             app.Add("alpha", "beta", "gamma");
@@ -148,7 +148,7 @@ namespace Photosphere.Tests.App
         }
 
         [Fact]
-        public void P6_DeletingTheSelectionAsksFirstThenRemovesRowsFilesAndEntries()
+        public void DeletingTheSelectionAsksFirstThenRemovesRowsFilesAndEntries()
         {
             var app = new App();
             app.Add("alpha", "beta", "gamma");
@@ -172,7 +172,7 @@ namespace Photosphere.Tests.App
         }
 
         [Fact]
-        public void P7_RowOptionsDeleteOneAndRenameIsSaved()
+        public void RowOptionsDeleteOneAndRenameIsSaved()
         {
             var app = new App();
             app.Add("alpha", "beta");
@@ -194,7 +194,7 @@ namespace Photosphere.Tests.App
         }
 
         [Fact]
-        public void P8_TheSearchFieldShowsOnlyMatchingRowsAndClearEmptiesIt()
+        public void TheSearchFieldShowsOnlyMatchingRowsAndClearEmptiesIt()
         {
             var app = new App();
             app.Add("alpha", "beta", "alphabet");
@@ -210,7 +210,7 @@ namespace Photosphere.Tests.App
         }
 
         [Fact]
-        public void P9_ViewerControlsOptionsRenameVRRotationBackAndDelete()
+        public void ViewerControlsOptionsRenameVRRotationBackAndDelete()
         {
             var app = new App();
             app.Add("alpha", "beta");
@@ -255,7 +255,7 @@ namespace Photosphere.Tests.App
         }
 
         [Fact]
-        public void P10_AnInterstitialEachTimeTheLibraryShowsUntilAdsAreRemoved()
+        public void AnInterstitialEachTimeTheLibraryShowsUntilAdsAreRemoved()
         {
             var app = new App();
             app.Add("alpha");
@@ -271,7 +271,7 @@ namespace Photosphere.Tests.App
         }
 
         [Fact]
-        public void P11_RemoveAdsIsRefusedUnpaidWithAPopupPerReasonThenBoughtAndKept()
+        public void RemoveAdsIsRefusedUnpaidWithAPopupPerReasonThenBoughtAndKept()
         {
             var app = new App();
             GameObject banner = app.Find("Canvas/Library/AdBanner");
@@ -296,7 +296,7 @@ namespace Photosphere.Tests.App
         }
 
         [Fact]
-        public void P11_RestoreOnAnIPhoneFindsNothingUnpaidThenRestoresRemoveAds()
+        public void RestoreOnAnIPhoneFindsNothingUnpaidThenRestoresRemoveAds()
         {
             var app = new App(RuntimePlatform.IPhonePlayer);
             string screen = app.Do("click RestoreButton");
@@ -309,7 +309,7 @@ namespace Photosphere.Tests.App
         }
 
         [Fact]
-        public void P12_RateOpenALinkAndTheQuitPopup()
+        public void RateOpenALinkAndTheQuitPopup()
         {
             var app = new App();
             app.Do("click RateButton", "click WebsiteButton");
@@ -324,7 +324,7 @@ namespace Photosphere.Tests.App
         }
 
         [Fact]
-        public void P13_TheLibraryIsLoadedAgainOnTheNextStart()
+        public void TheLibraryIsLoadedAgainOnTheNextStart()
         {
             var app = new App();
             app.Add("alpha");
