@@ -63,7 +63,7 @@ namespace Photosphere.Tests.GUI
         }
 
         [Fact]
-        public void G9_EventsSlideScaleFillAndShowWithChainedEventsQueued()
+        public void EventsSlideScaleFillAndShowWithChainedEventsQueued()
         {
             Start();
             Controller();
@@ -168,7 +168,7 @@ namespace Photosphere.Tests.GUI
         }
 
         [Fact]
-        public void G10_LoopsScaleRotateAndTranslateAndRestoreWhenDisabled()
+        public void LoopsScaleRotateAndTranslateAndRestoreWhenDisabled()
         {
             Start();
             UILoopAnimation Loop(UILoopAnimation.AnimationType type, System.Action<UILoopAnimation> setup)

@@ -37,7 +37,7 @@ namespace Photosphere.Tests.GUI
         }
 
         [Fact]
-        public void G1_SubmitRunsOnlyForAValidFormElseReportsEveryMessage()
+        public void SubmitRunsOnlyForAValidFormElseReportsEveryMessage()
         {
             Start();
             var ok = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
@@ -143,7 +143,7 @@ namespace Photosphere.Tests.GUI
         }
 
         [Fact]
-        public void G2_ClearFormEmptiesFieldsAndRestoresDropdownsRaisingTheirEvents()
+        public void ClearFormEmptiesFieldsAndRestoresDropdownsRaisingTheirEvents()
         {
             Start();
             var form = UI("Form");
@@ -170,7 +170,7 @@ namespace Photosphere.Tests.GUI
         }
 
         [Fact]
-        public void G3_FormattedFieldShowsFormattedTextAndKeepsTheRawValue()
+        public void FormattedFieldShowsFormattedTextAndKeepsTheRawValue()
         {
             Start();
             var go = UI("Amount", null, false);
@@ -202,7 +202,7 @@ namespace Photosphere.Tests.GUI
         }
 
         [Fact]
-        public void G4_FormulaFieldsRecomputeWhenAVariableEditEndsAndCascade()
+        public void FormulaFieldsRecomputeWhenAVariableEditEndsAndCascade()
         {
             Start();
             var form = UI("Form");

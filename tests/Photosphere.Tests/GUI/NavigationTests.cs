@@ -45,7 +45,7 @@ namespace Photosphere.Tests.GUI
         }
 
         [Fact]
-        public void G8_GoToAScreenBlockingInputWhileItSlidesAndTabsFollow()
+        public void GoToAScreenBlockingInputWhileItSlidesAndTabsFollow()
         {
             Setup();
             var main = Screen("Main", true);

@@ -27,7 +27,7 @@ namespace Photosphere.Tests.GUI
     public class WidgetTests
     {
         [Fact]
-        public void G5_CountingTextCountsOverFramesToTheValue()
+        public void CountingTextCountsOverFramesToTheValue()
         {
             Start();
             var text = UI("Score").AddComponent<Text>();
@@ -44,7 +44,7 @@ namespace Photosphere.Tests.GUI
         }
 
         [Fact]
-        public void G6_FloatingTextsPopFromThePoolOneAtATimeUnlessStacked()
+        public void FloatingTextsPopFromThePoolOneAtATimeUnlessStacked()
         {
             Start();
             var spawnerGo = UI("Spawner", null, false);
@@ -68,7 +68,7 @@ namespace Photosphere.Tests.GUI
         }
 
         [Fact]
-        public void G7_CoinBurstSpawnsCoinsSummingToTheAmountThatFlyToTheTarget()
+        public void CoinBurstSpawnsCoinsSummingToTheAmountThatFlyToTheTarget()
         {
             Start();
             var canvas = UI("Canvas");
@@ -109,7 +109,7 @@ namespace Photosphere.Tests.GUI
         }
 
         [Fact]
-        public void G11_LayoutsStackGridAndSizeChildrenFirst()
+        public void LayoutsStackGridAndSizeChildrenFirst()
         {
             Start();
             var list = UI("List");
@@ -141,7 +141,7 @@ namespace Photosphere.Tests.GUI
         }
 
         [Fact]
-        public void G12_GroupedTogglesKeepOneOnAndMultiStateButtonCycles()
+        public void GroupedTogglesKeepOneOnAndMultiStateButtonCycles()
         {
             Start();
             var group = UI("Tabs").AddComponent<ToggleGroup>();
@@ -214,7 +214,7 @@ namespace Photosphere.Tests.GUI
         }
 
         [Fact]
-        public void G13_BackKeyFlashSiblingEventsAndSmallHelpers()
+        public void BackKeyFlashSiblingEventsAndSmallHelpers()
         {
             Start();
             var canvas = UI("Canvas").AddComponent<CanvasGroup>();
@@ -292,7 +292,7 @@ namespace Photosphere.Tests.GUI
         }
 
         [Fact]
-        public void G14_TallScreensSwapAndMoveElementsAndStoredHomesFollowTheRatio()
+        public void TallScreensSwapAndMoveElementsAndStoredHomesFollowTheRatio()
         {
             Start();
             try

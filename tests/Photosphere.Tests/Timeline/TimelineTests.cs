@@ -68,7 +68,7 @@ namespace Photosphere.Tests.Timeline
         private bool RunUntilStatuses(int count) { return EngineLoop.RunUntil(() => m_Statuses.Count >= count, 90); }
 
         [Fact]
-        public void T1_PlayAnimation_PlaysTheNamedTimelineToItsEndPose()
+        public void PlayAnimation_PlaysTheNamedTimelineToItsEndPose()
         {
             RectTransform panel = Ui("Options");
             panel.anchoredPosition = new Vector2(0, -200);
@@ -112,7 +112,7 @@ namespace Photosphere.Tests.Timeline
         }
 
         [Fact]
-        public void T2_EventClip_InvokesItsStoredEventWhenPlaybackReachesIt()
+        public void EventClip_InvokesItsStoredEventWhenPlaybackReachesIt()
         {
             TimelineAsset timeline = Timeline("DisplayDeleteConfirmation");
             Clip<UTAEvent>(timeline.CreateTrack<UTAEventTrack>(), 0.31, 1).m_EventUUID = "confirm";
