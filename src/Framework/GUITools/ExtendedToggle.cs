@@ -34,8 +34,8 @@ namespace DorreMex.Framework.GUITools
         public AnimationCurve   m_ScaleTransitionCurve;
 
         private float           m_Clock;
-        private bool            m_ToggleOnInProgress;
-        private bool            m_ToggleOffInProgress;
+        private bool            m_FadeToOffInProgress;
+        private bool            m_FadeToOnInProgress;
 
         //_____________________________________________________
         protected override void Awake()
@@ -66,21 +66,21 @@ namespace DorreMex.Framework.GUITools
         //_____________________________________________________
         private void Toggle(bool enabled)
         {
-            // Turning off runs ToggleOn, which moves progress from 1 down to 0. Turning on runs
-            // ToggleOff, which moves it from 0 up to 1.
+            // Turning off runs FadeToOff, which moves progress from 1 down to 0. Turning on runs
+            // FadeToOn, which moves it from 0 up to 1.
             if (!enabled)
-                ToggleOn ();
+                FadeToOff ();
             else
-                ToggleOff ();
+                FadeToOn ();
         }
         
         //_____________________________________________________
-        private void ToggleOn()
+        private void FadeToOff()
         {
             m_Clock = 0f;
-            m_ToggleOnInProgress = true;
+            m_FadeToOffInProgress = true;
             // A fade still running the other way is dropped, so this one sets the end state.
-            m_ToggleOffInProgress = false;
+            m_FadeToOnInProgress = false;
             
             if (m_FadeDuration == 0f)
             {
@@ -90,11 +90,11 @@ namespace DorreMex.Framework.GUITools
         }
 
         //_____________________________________________________
-        private void ToggleOff()
+        private void FadeToOn()
         {
             m_Clock = m_FadeDuration;
-            m_ToggleOffInProgress = true;
-            m_ToggleOnInProgress = false;
+            m_FadeToOnInProgress = true;
+            m_FadeToOffInProgress = false;
             
             if (m_FadeDuration == 0f)
             {
@@ -105,30 +105,30 @@ namespace DorreMex.Framework.GUITools
         //_____________________________________________________
         void Update()
         {
-            if (m_ToggleOffInProgress || m_ToggleOnInProgress)
+            if (m_FadeToOnInProgress || m_FadeToOffInProgress)
             {
                 // With fade 0.5 and clock 0.2, progress is 1 - 0.4 = 0.6. With no fade, the end
                 // state is used directly.
                 float progress = m_FadeDuration > 0f
                     ? Mathf.Clamp01(1.0f - m_Clock / m_FadeDuration)
-                    : (m_ToggleOffInProgress ? 1.0f : 0.0f);
+                    : (m_FadeToOnInProgress ? 1.0f : 0.0f);
                 UpdateAt(progress);
                 
                 // The clock moves before the check, so the last applied progress is the one from
                 // the previous clock value.
-                if (m_ToggleOffInProgress)
+                if (m_FadeToOnInProgress)
                 {
                     m_Clock -= Time.deltaTime;
                     
                     if (m_Clock < 0)
-                        m_ToggleOffInProgress = false;
+                        m_FadeToOnInProgress = false;
                 }
                 else
                 {
                     m_Clock += Time.deltaTime;
                 
                     if (m_Clock > m_FadeDuration)
-                        m_ToggleOnInProgress = false;
+                        m_FadeToOffInProgress = false;
                 }
             }
         }
