@@ -156,8 +156,8 @@ namespace DorreMex.Framework.GUITools
 						EndAnimation();
 						return;
 					}
-					float a = m_Clock / m_AnimationDescription.m_Duration;
-					CoreUpdate( m_AnimationDescription.m_AnimationCurve.Evaluate( a ) );
+					float normalizedTime = m_Clock / m_AnimationDescription.m_Duration;
+					CoreUpdate( m_AnimationDescription.m_AnimationCurve.Evaluate( normalizedTime ) );
 				}
 
 				// Ending can happen in the same frame as the last update. The clock advances

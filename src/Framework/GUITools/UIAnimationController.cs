@@ -268,8 +268,8 @@ namespace DorreMex.Framework.GUITools
 					}
 				}
 				//This is waaaaay too magical
-				UIAnimation t = ( UIAnimation )System.Activator.CreateInstance( tcs.BaseClass, args );
-				m_CurrentAnimations.Add( t );
+				UIAnimation animation = ( UIAnimation )System.Activator.CreateInstance( tcs.BaseClass, args );
+				m_CurrentAnimations.Add( animation );
 			}
 
 			// An empty list leaves nothing at startIndex, and indexing throws.

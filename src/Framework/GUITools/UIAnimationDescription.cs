@@ -78,12 +78,12 @@ namespace DorreMex.Framework.GUITools
 		/// </summary>
 		public UIAnimationDescription Clone()
 		{
-			List< UnityEngine.Object > obj = new List< UnityEngine.Object >();
+			List< UnityEngine.Object > objects = new List< UnityEngine.Object >();
 			if( m_AdditionalObjectArguments != null )
 			{
 				foreach( var p in m_AdditionalObjectArguments )
 				{
-					obj.Add( p );
+					objects.Add( p );
 				}
 			}
 			List< int > ints = new List< int >();
@@ -109,7 +109,7 @@ namespace DorreMex.Framework.GUITools
 					m_BackgroundTransformFollows = m_BackgroundTransformFollows,
 					m_StartAnimationAction = m_StartAnimationAction,
 					m_EndAnimationAction = m_EndAnimationAction,
-					m_AdditionalObjectArguments = obj,
+					m_AdditionalObjectArguments = objects,
 					m_AdditionalIntArguments = ints
 				};
 			return animationDescription;
