@@ -96,7 +96,7 @@ namespace DorreMex.Framework.GUITools
             float f = m_TrailSpeedCurve.Evaluate( progress );
             Vector3 normTarget = ( m_TargetPosition - m_InitialPosition ).normalized;
             // Perpendicular to the travel direction in the screen plane.
-            Vector3 normalized = Quaternion.AngleAxis( 90f, Vector3.forward ) * normTarget;
+            Vector3 perpendicular = Quaternion.AngleAxis( 90f, Vector3.forward ) * normTarget;
             // Point A position. Without noise movement
             Vector3 positionWithoutNoise = Vector3.Lerp(
                 m_InitialPosition,
@@ -106,7 +106,7 @@ namespace DorreMex.Framework.GUITools
 
             // Displacement x pushes sideways and y along the path. Both are shaped by the same
             // curve over time.
-            Vector3 noise = normalized * m_Displacement.x * m_InitialDisplacementCurve.Evaluate( progress ) +
+            Vector3 noise = perpendicular * m_Displacement.x * m_InitialDisplacementCurve.Evaluate( progress ) +
                             normTarget * m_Displacement.y * m_InitialDisplacementCurve.Evaluate( progress );
 
             Vector3 finalPosition = positionWithoutNoise + noise;

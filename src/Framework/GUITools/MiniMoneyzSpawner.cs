@@ -100,15 +100,15 @@ namespace DorreMex.Framework.GUITools
             // sums to 10. When remapped is 0 or less, no coin spawns.
             for ( int i = 0; i < remapped; i++ )
             {
-                var idx = spawnValue * ( i + 1 );
+                var expectedTotal = spawnValue * ( i + 1 );
                 int value;
                 if ( i < remapped - 1 )
                 {
-                    value = Mathf.FloorToInt( idx ) - realAmount;
+                    value = Mathf.FloorToInt( expectedTotal ) - realAmount;
                 }
                 else
                 {
-                    value = Mathf.CeilToInt( idx ) - realAmount;
+                    value = Mathf.CeilToInt( expectedTotal ) - realAmount;
                 }
 
                 realAmount += value;
