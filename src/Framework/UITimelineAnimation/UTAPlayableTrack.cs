@@ -29,7 +29,7 @@ namespace DorreMex.Framework.UITimelineAnimation
                 {
                     // Every clip asset on this track must implement IUTAClip, otherwise this cast
                     // throws.
-                    IUTAClip utaClip = (IUTAClip)(object)clip.asset;
+                    IUTAClip utaClip = (IUTAClip)clip.asset;
                     
                     //OtherAnimation : the default duration can create problems
                     if ( clip.asset.GetType().IsAssignableFrom(typeof ( OtherAnimation ) ) )
