@@ -16,8 +16,7 @@ namespace DorreMex.Framework.NativeTools
             Instance = this;
 
             // The Android bridge is always added, whatever the platform.
-            var nativeClass = gameObject.AddComponent<AndroidPrimitive>();
-            m_PrimitiveNativePlatform = nativeClass;
+            m_PrimitiveNativePlatform = gameObject.AddComponent<AndroidPrimitive>();
         }
 
         public IPN_CameraAndGallery CameraAndGallery => m_PrimitiveNativePlatform.CameraAndGallery;
