@@ -52,10 +52,10 @@ namespace DorreMex.Framework.Math
     {
         public string m_Op;
         public int m_Precedence;
-        public ExpresionOperatorAssociativity m_Associativity;
+        public ExpressionOperatorAssociativity m_Associativity;
         public Operation m_Operation;
 
-        public ExpressionOperator(string op, int precedence, ExpresionOperatorAssociativity asso, Operation operation)
+        public ExpressionOperator(string op, int precedence, ExpressionOperatorAssociativity asso, Operation operation)
         {
             m_Op = op;
             m_Precedence = precedence;
@@ -96,11 +96,11 @@ namespace DorreMex.Framework.Math
     {
         private static Dictionary<string, ExpressionOperator> m_Tokens = new Dictionary<string, ExpressionOperator>()
         {
-            {"^", new ExpressionOperator("^", 4, ExpresionOperatorAssociativity.Right, Power) },
-            {"*", new ExpressionOperator("*", 3, ExpresionOperatorAssociativity.Left, Multiply) },
-            {"/", new ExpressionOperator("/", 3, ExpresionOperatorAssociativity.Left, Divide) },
-            {"+", new ExpressionOperator("+", 2, ExpresionOperatorAssociativity.Left, Add) },
-            {"-", new ExpressionOperator("-", 2, ExpresionOperatorAssociativity.Left, Substract) },
+            {"^", new ExpressionOperator("^", 4, ExpressionOperatorAssociativity.Right, Power) },
+            {"*", new ExpressionOperator("*", 3, ExpressionOperatorAssociativity.Left, Multiply) },
+            {"/", new ExpressionOperator("/", 3, ExpressionOperatorAssociativity.Left, Divide) },
+            {"+", new ExpressionOperator("+", 2, ExpressionOperatorAssociativity.Left, Add) },
+            {"-", new ExpressionOperator("-", 2, ExpressionOperatorAssociativity.Left, Substract) },
         };
 
         internal static Queue<ExpressionToken> PostFix(string formula)
@@ -127,9 +127,9 @@ namespace DorreMex.Framework.Math
                             ExpressionOperator peekOperator = operatorStack.Peek().Operator.Value;
                             // Left-associative operators pop equal precedence and
                             // right-associative ones only higher, so "8-3-2" gives 3.
-                            if ((thisOperator.m_Associativity == ExpresionOperatorAssociativity.Left &&
+                            if ((thisOperator.m_Associativity == ExpressionOperatorAssociativity.Left &&
                                 thisOperator.m_Precedence <= peekOperator.m_Precedence) ||
-                                (thisOperator.m_Associativity == ExpresionOperatorAssociativity.Right &&
+                                (thisOperator.m_Associativity == ExpressionOperatorAssociativity.Right &&
                                 thisOperator.m_Precedence < peekOperator.m_Precedence))
                             {
                                 postFixed.Enqueue(operatorStack.Pop());

@@ -4,7 +4,7 @@ namespace DorreMex.Framework.Math
     /// Side an operator groups from when precedences are equal: "8-3-2" is (8-3)-2 (Left),
     /// "2^3^2" is 2^(3^2) (Right).
     /// </summary>
-    public enum ExpresionOperatorAssociativity
+    public enum ExpressionOperatorAssociativity
     {
         Left,
         Right
