@@ -44,15 +44,15 @@ namespace DorreMex.Framework.IO
             List<Dictionary<string, CSVEntry>> lines = new List<Dictionary<string, CSVEntry>>();
             // Row 0 supplies the column keys and is not added to the lines; a duplicate header
             // keeps only its rightmost column.
-            CSVEntry[] linesHeaders = rawFile[0];
+            CSVEntry[] columnHeaders = rawFile[0];
             for (int i = 1; i < rawFile.Count; ++i)
             {
                 Dictionary<string, CSVEntry> line = new Dictionary<string, CSVEntry>();
-                for (int j = 0; j < linesHeaders.Length; ++j)
+                for (int j = 0; j < columnHeaders.Length; ++j)
                 {
                     // Rows were sized to the header width when parsed, so rawFile[i][j] is in
                     // range for every row kept.
-                    line[linesHeaders[j].StringValue] = rawFile[i][j];
+                    line[columnHeaders[j].StringValue] = rawFile[i][j];
                 }
                 lines.Add(line);
             }
@@ -71,13 +71,13 @@ namespace DorreMex.Framework.IO
             Dictionary<string, CSVEntry[]> lines = new Dictionary<string, CSVEntry[]>();
             // The width of row 0 sets every line's length; the line holds all cells but the first,
             // so a 4-wide file gives 3-cell lines.
-            int linesCount = rawFile[0].Length;
+            int fieldCount = rawFile[0].Length;
 
             // Row 0 is included here, so the header row is reachable under its own first cell.
             for (int i = 0; i < rawFile.Count; ++i)
             {
-                CSVEntry[] line = new CSVEntry[linesCount - 1];
-                for (int j = 1; j < linesCount; ++j)
+                CSVEntry[] line = new CSVEntry[fieldCount - 1];
+                for (int j = 1; j < fieldCount; ++j)
                 {
                     line[j - 1] = rawFile[i][j];
                 }
@@ -101,15 +101,15 @@ namespace DorreMex.Framework.IO
             Dictionary<string, Dictionary<string, CSVEntry>> lines = new Dictionary<string, Dictionary<string, CSVEntry>>();
             // Row 0 gives the column keys and each row's first cell gives the line key; column 0
             // is never stored in a line.
-            CSVEntry[] linesHeaders = rawFile[0];
+            CSVEntry[] columnHeaders = rawFile[0];
 
             for (int i = 1; i < rawFile.Count; ++i)
             {
                 Dictionary<string, CSVEntry> line = new Dictionary<string, CSVEntry>();
                 // Starting at 1 leaves the top-left corner cell out of the column keys.
-                for (int j = 1; j < linesHeaders.Length; ++j)
+                for (int j = 1; j < columnHeaders.Length; ++j)
                 {
-                    line[linesHeaders[j].StringValue] = rawFile[i][j];
+                    line[columnHeaders[j].StringValue] = rawFile[i][j];
                 }
                 lines.Add(rawFile[i][0].StringValue, line);
             }
@@ -125,7 +125,7 @@ namespace DorreMex.Framework.IO
             string text = asset.text;
             string[] lines = Regex.Split(text, LINE_ENDING);
             List<CSVEntry[]> csvFile = new List<CSVEntry[]>();
-            int linesCount = -1;
+            int fieldCount = -1;
 
             for (int i = 0; i < lines.Length; ++i)
             {
@@ -133,10 +133,10 @@ namespace DorreMex.Framework.IO
                 if (csvFile.Count == 0)
                 {
                     // Set only while no row has been added, so this runs for the first row alone.
-                    linesCount = fields.Length;
+                    fieldCount = fields.Length;
                 }
-                CSVEntry[] entry = new CSVEntry[linesCount];
-                for (int j = 0; j < linesCount; ++j)
+                CSVEntry[] entry = new CSVEntry[fieldCount];
+                for (int j = 0; j < fieldCount; ++j)
                 {
                     entry[j] = new CSVEntry(fields[j]);
                 }
