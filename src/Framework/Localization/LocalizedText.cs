@@ -53,10 +53,9 @@ namespace DorreMex.Framework.Localization
         {
             if (m_Manager != null)
             {
-                // Holds the finished display string, not an id; the case from m_Case is applied
-                // last.
-                string key = m_Manager.Localize(m_TextID, m_Variables, m_Case);
-                ForceText(key);    
+                // The case from m_Case is applied last.
+                string localizedText = m_Manager.Localize(m_TextID, m_Variables, m_Case);
+                ForceText(localizedText);    
             }
         }
         /// <summary>
