@@ -245,8 +245,7 @@ namespace DorreMex.Framework.Analytics
         }
 
         /// <summary>
-        /// The Unity backend overrides this with an empty body, so purchases currently reach no
-        /// analytics service.
+        /// The Unity backend sends it as a "purchase" event with the product id and localized price.
         /// </summary>
         public static void LogPurchaseEvent(Product product)
         {

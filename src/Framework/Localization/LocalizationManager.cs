@@ -14,7 +14,7 @@ namespace DorreMex.Framework.Localization
     public class LocalizationManager : SingletonMonoBehaviour<LocalizationManager>
     {
         /// <summary>
-        /// Not read by any shown member; Awake chooses from the system language alone.
+        /// Not read anywhere; Awake chooses from the system language alone.
         /// </summary>
         [Header("Debug")]
         public LocalizationLanguage m_DebugLanguage = LocalizationLanguage.ENG;
