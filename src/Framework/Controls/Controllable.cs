@@ -157,9 +157,9 @@ namespace DorreMex.Framework.Controls
             else
             {
                 TouchInput input = m_RecordedInputs[inputId];
-                bool pressedOnUI = ControlManager.IsPointerOverUIObject(position);
+                bool releasedOnUI = ControlManager.IsPointerOverUIObject(position);
                 // Tap and swipe are skipped only when the input both started and ended over UI.
-                if (!input.PressOnUI || !pressedOnUI)
+                if (!input.PressOnUI || !releasedOnUI)
                 {
                     if (!input.InputUsedSwipe)
                     {
