@@ -35,12 +35,12 @@ public class StringAndNumberExtensionsTests
             CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
             Assert.Equal(1.5f, "1.5".ToFloat());
             Assert.Equal(0, "".ToInt());
-            }
+        }
         finally { CultureInfo.CurrentCulture = before; }
         Assert.Throws<FormatException>(() => " ".ToInt());
         Assert.Throws<NullReferenceException>(() => ((string)null).ToInt());
         Assert.True("no".ToBool());
-        }
+    }
 
     [Fact]
     public void Remap_ClampsTheInputAndTheIntFormTruncates()
