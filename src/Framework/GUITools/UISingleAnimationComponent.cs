@@ -1,4 +1,3 @@
-using DorreMex.Framework.PatternsAndStructures;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,7 +13,7 @@ namespace DorreMex.Framework.GUITools
             // Replaces any stored target with this object's own RectTransform before the shared
             // controller receives the description.
             m_Animation.m_TargetTransform = (RectTransform)transform;
-            SingletonMonoBehaviour<UIAnimationController>.Instance.StartAnimation(m_Animation);
+            UIAnimationController.Instance.StartAnimation(m_Animation);
         }
     }
 }

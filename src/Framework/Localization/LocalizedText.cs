@@ -1,4 +1,3 @@
-using DorreMex.Framework.PatternsAndStructures;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -26,7 +25,7 @@ namespace DorreMex.Framework.Localization
         /// </summary>
         private void Awake()
         {
-            m_Manager = SingletonMonoBehaviour<LocalizationManager>.Instance;
+            m_Manager = LocalizationManager.Instance;
             // GetComponent returns null when no Text sits on this object, and ForceText then
             // throws.
             m_TextComponent = GetComponent<Text>();

@@ -1,4 +1,3 @@
-using DorreMex.Framework.PatternsAndStructures;
 using UnityEngine;
 using UnityEngine.Playables;
 using UnityEngine.Timeline;
@@ -51,7 +50,7 @@ namespace DorreMex.Framework.UITimelineAnimation
             // clip with no timeline has nothing to start.
             if (m_OtherAnimation != null)
             {
-                SingletonMonoBehaviour<UTAController>.Instance.PlayAnimation(m_OtherAnimation.name);
+                UTAController.Instance.PlayAnimation(m_OtherAnimation.name);
             }
         }
 
