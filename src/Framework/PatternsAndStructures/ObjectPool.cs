@@ -77,13 +77,12 @@ namespace DorreMex.Framework.PatternsAndStructures
                 //No objects in pool, expand pool size, notify user...
             }
 
-            // Activation happens after dequeue, so the object is enabled only once it is tracked
-            // as taken.
+            // The object is enabled as it leaves the pool, then tracked as taken.
             GameObject returnedObject = m_Pool.Dequeue();
             returnedObject.SetActive(true);
             m_TakenObjects.Add(returnedObject);
 
-            return returnedObject.gameObject;
+            return returnedObject;
         }
 
         /// <summary>
